@@ -1,0 +1,61 @@
+// Stand-in for the engine's (Unity's) scene manager, events and the two namespaces the scripts only import.
+// A scene load is carried out at the end of the frame by Runtime; what a scene holds comes from the host's builder.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        public string name { get; }
+        public int buildIndex { get; }
+        internal int handle { get; }
+        internal Scene(string name, int buildIndex, int handle) { this.name = name; this.buildIndex = buildIndex; this.handle = handle; }
+    }
+
+    public static class SceneManager
+    {
+        public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        internal static readonly List<string> buildScenes = new List<string>();
+
+        public static Scene GetActiveScene() => Runtime.activeScene;
+        public static void LoadScene(string sceneName) => Runtime.pendingScene = sceneName;
+        public static void LoadScene(int sceneBuildIndex) => Runtime.pendingScene = buildScenes[sceneBuildIndex];
+        internal static int BuildIndex(string name) => buildScenes.IndexOf(name);
+        internal static void RaiseLoaded(Scene scene) => sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
+        internal static void Reset() { sceneLoaded = null; buildScenes.Clear(); }
+    }
+}
+
+namespace UnityEngine.Assertions
+{
+    // Imported by a script that uses none of its members.
+    internal static class Unused { }
+}
+
+namespace UnityEngine.EventSystems
+{
+    // Imported by a script that uses none of its members.
+    internal static class Unused { }
+}
+
+namespace UnityEngine.Analytics
+{
+    public enum AnalyticsResult { Ok }
+
+    // Records each event sent (name and parameters) instead of sending it.
+    public static class AnalyticsEvent
+    {
+        public static readonly List<(string name, IDictionary<string, object> parameters)> sent = new List<(string, IDictionary<string, object>)>();
+        public static AnalyticsResult Custom(string eventName, IDictionary<string, object> eventData = null) { sent.Add((eventName, eventData)); return AnalyticsResult.Ok; }
+        public static AnalyticsResult LevelComplete(string levelName, IDictionary<string, object> eventData = null) => Custom("level_complete:" + levelName, eventData);
+        public static AnalyticsResult LevelQuit(string levelName, IDictionary<string, object> eventData = null) => Custom("level_quit:" + levelName, eventData);
+    }
+}
