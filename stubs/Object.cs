@@ -57,7 +57,8 @@ namespace UnityEngine
         {
             this.name = name;
             sceneHandle = Runtime.activeScene.handle;
-            transform = AddComponent<Transform>();
+            transform = new Transform { gameObject = this };
+            components.Add(transform);
             Runtime.objects.Add(this);
         }
 
@@ -67,9 +68,9 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (active == value) return;
+            bool was = activeInHierarchy;
             active = value;
-            if (activeInHierarchy) Runtime.Awaken(this);
+            if (was != activeInHierarchy && live) Runtime.Activate(this, activeInHierarchy);
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -139,7 +140,16 @@ namespace UnityEngine
     {
         bool _enabled = true;
         internal bool awoken, started;
-        public bool enabled { get => _enabled; set => _enabled = value; }
+        public bool enabled
+        {
+            get => _enabled;
+            set
+            {
+                if (_enabled == value) return;
+                _enabled = value;
+                if (awoken && gameObject.activeInHierarchy) Runtime.Send(this, value ? "OnEnable" : "OnDisable");
+            }
+        }
         public bool isActiveAndEnabled => _enabled && gameObject.activeInHierarchy;
     }
 

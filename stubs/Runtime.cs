@@ -53,7 +53,26 @@ namespace UnityEngine
 
         internal static void Awake(Component c)
         {
-            if (c is Behaviour b && !b.awoken) { b.awoken = true; Send(c, "Awake"); }
+            if (c is Behaviour b && !b.awoken)
+            {
+                b.awoken = true;
+                Send(c, "Awake");
+                if (b.enabled) Send(c, "OnEnable");
+            }
+        }
+
+        // An object becomes active or inactive in the hierarchy: Awake/OnEnable or OnDisable, children too.
+        internal static void Activate(GameObject go, bool on)
+        {
+            foreach (Component c in go.components.ToArray())
+                if (c is Behaviour b && !b.destroyed)
+                {
+                    if (!on) { if (b.awoken && b.enabled) Send(b, "OnDisable"); }
+                    else if (!b.awoken) Awake(b);
+                    else if (b.enabled) Send(b, "OnEnable");
+                }
+            foreach (Transform child in go.transform)
+                if (child.gameObject.activeSelf) Activate(child.gameObject, on);
         }
 
         internal static void Awaken(GameObject go)
@@ -196,7 +215,11 @@ namespace UnityEngine
             if (o is GameObject go)
             {
                 foreach (Transform child in go.transform) DestroyNow(child.gameObject);
-                foreach (Component c in go.components) c.destroyed = true;
+                foreach (Component c in go.components)
+                {
+                    if (c is Behaviour b && b.awoken && b.enabled && go.activeInHierarchy) Send(b, "OnDisable");
+                    c.destroyed = true;
+                }
                 go.transform.parent?.children.Remove(go.transform);
                 go.destroyed = true;
                 objects.Remove(go);
@@ -205,6 +228,7 @@ namespace UnityEngine
             else if (o is Transform t) DestroyNow(t.gameObject);
             else if (o is Component c)
             {
+                if (c is Behaviour b && b.awoken && b.enabled && c.gameObject.activeInHierarchy) Send(b, "OnDisable");
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
                 invokes.RemoveAll(x => ReferenceEquals(x.target, c));

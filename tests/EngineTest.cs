@@ -1,0 +1,48 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of the job tests: each starts from an empty engine (no objects, empty PlayerPrefs) and builds
+/// the objects its scripts look up, as the scene would, before they wake.
+/// </summary>
+public abstract class EngineTest
+{
+    protected EngineTest() => EngineHost.Reset();
+
+    /// <summary>An object made inactive, so that its components wake once Activate is called.</summary>
+    protected static GameObject Make(string name, GameObject parent = null, Vector3 position = default)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        if (parent) go.transform.SetParent(parent.transform, false);
+        go.transform.localPosition = position;
+        return go;
+    }
+
+    protected static T Add<T>(GameObject go, Action<T> set = null) where T : Component
+    {
+        T c = go.AddComponent<T>();
+        set?.Invoke(c);
+        return c;
+    }
+
+    protected static GameObject Activate(GameObject go) { go.SetActive(true); return go; }
+
+    /// <summary>Main Camera with levelFadeIn and its fade square, as every scene has it.</summary>
+    protected static GameObject MainCamera()
+    {
+        GameObject cam = Make("Main Camera", null, new Vector3(0, 0, -10));
+        cam.tag = "MainCamera";
+        Add<Camera>(cam);
+        GameObject square = Make("FadeSquare", cam, new Vector3(0, 0, 5));
+        Add<SpriteRenderer>(square);
+        Add<levelFadeIn>(cam, f => f.fadeSquare = square);
+        Activate(square);
+        return Activate(cam);
+    }
+
+    protected static void Frames(int count) { for (int i = 0; i < count; i++) EngineHost.Step(); }
+}
