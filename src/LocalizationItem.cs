@@ -183,7 +183,7 @@ public class LocalizationItem : MonoBehaviour
 
         if (languageMenu.language == "KO")
         {
-            textItem.text = textItem.text.Remove(0, "<font=\"Hiragino\">".Length);
+            textItem.text = textItem.text.Remove(0, "<font=\"Gothic\">".Length);
         }
     }
 

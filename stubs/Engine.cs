@@ -163,6 +163,8 @@ namespace UnityEngine
         public static bool HasKey(string key) => store.ContainsKey(key);
         public static void DeleteKey(string key) => store.Remove(key);
         public static void DeleteAll() => store.Clear();
+        // The host's read-out of the store (the example start prints it); src/ does not use it.
+        public static IReadOnlyDictionary<string, object> Entries => store;
 
         // Written as JSON: each key with its kind ("i", "f" or "s") and its value.
         public static void Save()

@@ -27,6 +27,7 @@ namespace UnityEngine
             Debug.messages.Clear();
             GUI.labels.Clear();
             Screen.width = 1080; Screen.height = 1920;
+            SystemInfo.supportsGyroscope = false;
             PlayerPrefs.Load(playerPrefsFile);
         }
 

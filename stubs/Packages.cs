@@ -1,7 +1,9 @@
 // Stand-ins for the outside packages that the scripts use, each keeping the values it is given: TextMesh Pro (TMPro),
 // the Translucent Image blur (LeTai.Asset.TranslucentImage), Standard Assets' image effects
-// (UnityStandardAssets.ImageEffects) and the iOS haptic feedback plugin (iOSHapticFeedback, which records the last
-// type triggered instead of driving the taptic engine).
+// (UnityStandardAssets.ImageEffects), Unity Analytics (UnityEngine.Analytics, which records the events instead of
+// sending them) and the iOS haptic feedback plugin (iOSHapticFeedback, which records the last type triggered instead
+// of driving the taptic engine).
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace TMPro
@@ -55,4 +57,18 @@ public class iOSHapticFeedback : MonoBehaviour
     public static int triggerCount { get; internal set; }
     public void Trigger(iOSFeedbackType type) { lastTriggered = type; triggerCount++; }
     internal static void Reset() { instance = null; lastTriggered = null; triggerCount = 0; }
+}
+
+namespace UnityEngine.Analytics
+{
+    public enum AnalyticsResult { Ok }
+
+    // Records each event sent (name and parameters) instead of sending it.
+    public static class AnalyticsEvent
+    {
+        public static readonly List<(string name, IDictionary<string, object> parameters)> sent = new List<(string, IDictionary<string, object>)>();
+        public static AnalyticsResult Custom(string eventName, IDictionary<string, object> eventData = null) { sent.Add((eventName, eventData)); return AnalyticsResult.Ok; }
+        public static AnalyticsResult LevelComplete(string levelName, IDictionary<string, object> eventData = null) => Custom("level_complete:" + levelName, eventData);
+        public static AnalyticsResult LevelQuit(string levelName, IDictionary<string, object> eventData = null) => Custom("level_quit:" + levelName, eventData);
+    }
 }

@@ -30,6 +30,8 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            // The last run's objects count as destroyed, so singletons kept in static fields let go of them.
+            foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             objects.Clear(); destroyQueue.Clear(); invokes.Clear();
             activeScene = new Scene("", -1, 0); pendingScene = null; sceneCounter = 0;
             mouseOver = mousePressed = null;

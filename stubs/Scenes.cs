@@ -45,17 +45,3 @@ namespace UnityEngine.EventSystems
     // Imported by a script that uses none of its members.
     internal static class Unused { }
 }
-
-namespace UnityEngine.Analytics
-{
-    public enum AnalyticsResult { Ok }
-
-    // Records each event sent (name and parameters) instead of sending it.
-    public static class AnalyticsEvent
-    {
-        public static readonly List<(string name, IDictionary<string, object> parameters)> sent = new List<(string, IDictionary<string, object>)>();
-        public static AnalyticsResult Custom(string eventName, IDictionary<string, object> eventData = null) { sent.Add((eventName, eventData)); return AnalyticsResult.Ok; }
-        public static AnalyticsResult LevelComplete(string levelName, IDictionary<string, object> eventData = null) => Custom("level_complete:" + levelName, eventData);
-        public static AnalyticsResult LevelQuit(string levelName, IDictionary<string, object> eventData = null) => Custom("level_quit:" + levelName, eventData);
-    }
-}

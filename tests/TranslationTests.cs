@@ -1,0 +1,175 @@
+using LeTai.Asset.TranslucentImage;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+public class TranslationTests : EngineTest
+{
+    static GameObject On(string name, GameObject parent = null, Vector3 position = default) => Activate(Make(name, parent, position));
+    static TextMeshPro Tmp(GameObject parent) => Add<TextMeshPro>(On("Text", parent));
+
+    // A scene's own keys after the shipped file of that language, served in its place.
+    static void Register(string language, string sceneText)
+    {
+        string path = "Localization/" + language + "/" + language;
+        EngineHost.RegisterResource(path, new TextAsset(((TextAsset)Resources.Load(path)).text + sceneText));
+    }
+
+    static GameObject Button(string language, GameObject parent, float x)
+    {
+        GameObject b = On(language, parent, new Vector3(x, 0, 0));
+        Add<BoxCollider2D>(b);
+        Add<ChooseLanguageButton>(b, c => { c.language = language; c.back = On("Back", b); });
+        return b;
+    }
+
+    // The persistent menu with its language menu: EN and FR buttons in the container, a new-game box, a multiline
+    // text, and the tutorial scripts that ChangeLanguage reloads.
+    static LanguageMenu Menu(string sceneType, float containerX, string[] markers, params GameObject[] labels)
+    {
+        GameObject root = Make("MenuController");
+        Add<AudioSource>(root);
+        GameObject container = On("MenuContainer", root, new Vector3(containerX, 0, 0));
+        MenuBehaviour menu = Add<MenuBehaviour>(root, m => { m.sceneType = sceneType; m.menuContainer = container; m.aspectRatioAndSize = Add<AspectRatioAndSize>(Make("Aspect", root)); });
+        LanguageMenu lm = Add<LanguageMenu>(root, l => { l.menuBehaviour = menu; l.menuMarkers = markers; l.menuLabels = labels; menu.languageMenu = l; });
+        lm.buttons = new[] { Button("EN", container, -1), Button("FR", container, 1) };
+        GameObject tut = On("LocalizationTutorial", root, new Vector3(20, 0, 0));
+        lm.localizationTutorial = menu.localizationTutorial = Add<LocalizationTutorial>(tut, t =>
+        {
+            t.closeButton = On("Close", tut); t.eyeIcon = On("Eye", tut); Add<SpriteRenderer>(t.eyeIcon);
+            t.eyeLabel = Add<TextMesh>(On("EyeLabel", tut));
+            t.tapHoldText = t.understandText = t.birdsText = Tmp(tut);
+            t.tapHoldTextKey = t.understandTextKey = t.birdsTextKey = "TapToContinue";
+            t.menuBehaviour = menu; t.languageMenu = lm;
+        });
+        GameObject hs = On("HSTutorial", root);
+        lm.hsTutorialLocalization = Add<HSTutorialLocalization>(hs, h =>
+        {
+            h.youText = h.foundText = h.firstText = h.tapText = h.openText = Tmp(hs);
+            h.youTextKey = h.foundTextKey = h.firstTextKey = h.tapTextKey = h.openTextKey = "TapToContinue";
+            h.foundRectangle = On("Found", hs); h.foundBorderSR = Add<SpriteRenderer>(h.foundRectangle);
+        });
+        lm.hsLocalizationBehaviour = Add<HSLocalizationBehaviour>(Make("HSLocalization", root));
+        GameObject box = On("NewGameBox", root);
+        lm.newGameBox = lm.quitGameBox = Add<NewGameBoxLocalization>(box, b => { b.languageMenu = lm; b.textScripts = new[] { Tmp(box) }; b.textKeys = new[] { "StartSound" }; });
+        GameObject multi = On("Multi", root);
+        lm.multiLocalizationScripts = new[] { Add<singleMultiLocalization>(multi, s => { s.languageMenu = lm; s.textScript = Tmp(multi); s.textKey = "TutorialEnd"; s.multiline = true; }) };
+        Activate(root);
+        return lm;
+    }
+
+    [Fact]
+    public void TheFrenchButtonRelabelsTheMenuAndEnglishRestoresIt()
+    {
+        MainCamera();
+        GameObject label = On("Label");
+        TextMesh text = Add<TextMesh>(label, t => t.text = "Choose your language");
+        LanguageMenu menu = Menu("title", 0, new[] { "StartLanguageChoice" }, label);
+        TextMeshPro box = menu.newGameBox.textScripts[0], multi = menu.multiLocalizationScripts[0].textScript;
+        EngineHost.Step();
+
+        EngineHost.Tap(menu.buttons[1]);
+        Assert.Equal("FR", PlayerPrefs.GetString("language"));
+        Assert.Equal("Choisissez votre langue", text.text);
+        Assert.Equal("À jouer avec le son", box.text);
+        Assert.Equal("Tutoriel terminé\nTouchez pour continuer", multi.text);
+
+        EngineHost.Tap(menu.buttons[0]);
+        Assert.Equal("EN", PlayerPrefs.GetString("language"));
+        Assert.Equal("Choose your language", text.text);
+        Assert.Equal("Best played with sound", box.text);
+        Assert.Equal("Tutorial completed\nTap to continue", multi.text);
+    }
+
+    sealed class Level { public GameObject area; public LocalizationItem item; public TextMeshPro line; public TextMesh completed; public TranslucentImageSource blur; }
+
+    // A level whose progress is 1, with its translation item, the hold area and the camera blur, started with the
+    // saved language.
+    static Level StartLevel(string language)
+    {
+        PlayerPrefs.SetString("language", language);
+        var level = new Level();
+        EngineHost.RegisterScene("Level1", () =>
+        {
+            GameObject cam = MainCamera();
+            level.blur = Add<TranslucentImageSource>(cam);
+            Add<LevelMainProgress>(cam, p => p.progressOffset = 1);
+            GameObject item = Make("Localization");
+            level.line = Tmp(item);
+            level.completed = Add<TextMesh>(On("LevelCompleted"), t => t.text = "Level completed");
+            level.item = Add<LocalizationItem>(item, i => { i.localizationText = level.line; i.levelCompletedText = level.completed; });
+            Add<LocalizationBehaviour>(cam, b => b.localizationItems = new[] { level.item });
+            LanguageMenu menu = Menu("level", -17, new string[0]);
+            level.area = menu.localizationAreaBox = Make("LocalizationArea");
+            Add<BoxCollider2D>(level.area, c => c.size = new Vector2(5, 9));
+            menu.menuBehaviour.localizationAreaScript = Add<localizationArea>(level.area, a =>
+            {
+                a.hsScript = Add<HiddenStoryBehaviour>(Make("HiddenStory"));
+                a.menuBehaviourScript = menu.menuBehaviour;
+                a.colliderMask = On("ColliderMask");
+                a.backgroundSR = Add<SpriteRenderer>(On("Background"));
+            });
+            Activate(item); Activate(level.area);
+        });
+        EngineHost.StartScene("Level1");
+        EngineHost.Step();
+        return level;
+    }
+
+    [Fact]
+    public void HoldingTheAreaShowsTheLineOfTheProgressOverTheBlur()
+    {
+        Register("FR", "*Level1[5*0*0]\nUn\nDeux\nTrois\n*endOfBlock\n");
+        Level level = StartLevel("FR");
+
+        EngineHost.Press(level.area);
+        EngineHost.Run(1f);
+        Assert.Equal("Deux", level.line.text);
+        Assert.Equal(1f, level.line.color.a);
+        Assert.Equal(40f, level.blur.Strength);
+
+        EngineHost.Release();
+        EngineHost.Run(0.5f);
+        Assert.Equal(0f, level.line.color.a);
+        Assert.Equal(0f, level.blur.Strength);
+    }
+
+    [Fact]
+    public void AShortTapOrAnOpenMenuShowsNothing()
+    {
+        Register("FR", "*Level1[5*0*0]\nUn\nDeux\n*endOfBlock\n");
+        Level level = StartLevel("FR");
+        EngineHost.Press(level.area);
+        EngineHost.Run(0.1f);
+        EngineHost.Release();
+        EngineHost.Run(0.5f);
+        Assert.Equal(0f, level.blur.Strength);
+        Assert.Equal(0f, level.line.color.a);
+
+        level.area.GetComponent<localizationArea>().menuBehaviourScript.menuContainer.transform.position = Vector3.zero;
+        EngineHost.Press(level.area);
+        EngineHost.Run(1f);
+        Assert.Equal(0f, level.blur.Strength);
+        Assert.Equal(0f, level.line.color.a);
+    }
+
+    [Fact]
+    public void EnglishShowsNothingAndKoreanShowsTheWholeLevelCompletedText()
+    {
+        Level en = StartLevel("EN");
+        EngineHost.Press(en.area);
+        EngineHost.Run(1f);
+        Assert.False(en.item.gameObject.activeSelf);
+        Assert.Equal(0f, en.blur.Strength);
+        Assert.Equal("Level completed", en.completed.text);
+
+        EngineHost.Reset();
+        // A block with no style of its own takes the DefaultTextSettings.
+        Register("KO", "*Level1\n하나\n둘\n*endOfBlock\n");
+        Level ko = StartLevel("KO");
+        Assert.Equal("레벨 완료", ko.completed.text);
+        Assert.Equal(65, ko.completed.fontSize);
+        Assert.Equal("<font=\"Gothic\">둘", ko.line.text);
+        Assert.Equal(5f, ko.line.fontSize);
+    }
+}
