@@ -22,7 +22,8 @@ public class levelComplitedIndication : MonoBehaviour
         expertMode = PlayerPrefs.GetInt("ExpertMode") == 1;
     }
 
-    void Update()
+    // After every Update, so this frame's progress and threshold are both in.
+    void LateUpdate()
     {
         levelTimer += Time.deltaTime;
 

@@ -304,6 +304,14 @@ namespace UnityEngine
                 foreach (object item in l) nl.Add(Remap(item, map));
                 return nl;
             }
+            // A [Serializable] class held in a field is serialized by value: the clone gets its own copy.
+            Type type = value?.GetType();
+            if (type != null && type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly)
+            {
+                object copy = Activator.CreateInstance(type, true);
+                foreach (FieldInfo f in type.GetFields(Flags)) f.SetValue(copy, Remap(f.GetValue(value), map));
+                return copy;
+            }
             return value;
         }
     }
