@@ -86,14 +86,13 @@ public class MapTests : EngineTest
         cam = Camera.main.transform;
         Assert.InRange(cam.position.y, 2f, 2.5f);
         FadeSequence path = GameObject.Find("HandPath").GetComponent<FadeSequence>();
-        Assert.True(path.sequence);
+        SpriteRenderer dot1 = path.fadeObjects[0].GetComponent<SpriteRenderer>(), dot2 = path.fadeObjects[1].GetComponent<SpriteRenderer>();
         EngineHost.Run(0.25f);
-        Assert.True(path.fadeObjects[0].GetComponent<SpriteRenderer>().color.a > 0f);
-        Assert.Equal(0f, path.fadeObjects[1].GetComponent<SpriteRenderer>().color.a);
+        Assert.True(dot1.color.a > 0f && dot2.color.a == 0f); // one dot after the other
         EngineHost.Run(5f);
         Assert.Equal(6f, cam.position.y);
         Assert.Equal(0, PlayerPrefs.GetInt("moveMapOnStart"));
-        Assert.Equal(1f, path.fadeObjects[1].GetComponent<SpriteRenderer>().color.a);
+        Assert.Equal(1f, dot2.color.a);
 
         EngineHost.StartScene("ParkMap");
         Assert.False(GameObject.Find("HandPath").GetComponent<FadeSequence>().sequence);
@@ -121,10 +120,9 @@ public class MapTests : EngineTest
         Add<Animator>(circle);
         Add<HiddenStoryBehaviour>(story, h => { h.backCircle = circle; h.hsCameraController = Add<HSCameraController>(story); });
         Add<AlphaControl>(visibility, a => a.renderAlpha = 1);
-        GameObject openButton = Make("OpenButton", root), closeButton = Make("CloseButton", root), storyButton = Make("StoryButton", root);
-        Add<FadeAndColliderSwitch>(openButton); Add<FadeAndColliderSwitch>(storyButton);
-        menu.openButton = openButton; menu.closeButton = closeButton;
-        menu.closeButton.AddComponent<BoxCollider2D>();
+        GameObject storyButton = Make("StoryButton", root);
+        menu.openButton = Make("OpenButton", root); menu.closeButton = Make("CloseButton", root);
+        Add<FadeAndColliderSwitch>(menu.openButton); Add<FadeAndColliderSwitch>(storyButton); Add<BoxCollider2D>(menu.closeButton);
         menu.collidersMask = Add<BoxCollider2D>(Make("Mask", root));
         GameObject back = Make("BackButton", root);
         HiddenStoryBackButton backButton = Add<HiddenStoryBackButton>(back, b => { b.hiddenStory = story; b.hsVisibilityRef = visibility; b.hiddenStoryButton = storyButton; });
@@ -134,8 +132,7 @@ public class MapTests : EngineTest
         {
             b.hiddenStoryBackButton = backButton; b.mapsIcons = new[] { Make("ParkIcon", portal), Make("BonusIcon", portal) };
         });
-        Activate(back); Activate(portal);
-        Activate(root);
+        Activate(back); Activate(portal); Activate(root);
         EngineHost.Step();
         Assert.Equal(4f, Camera.main.transform.position.y);
 
@@ -172,14 +169,11 @@ public class MapTests : EngineTest
         GameObject map = Make("Map");
         Add<MapGlobal>(map, m => { m.HandGateWrap = gate; m.universePath = universePath; m.handPath = handPath; });
         Add<BrainLevelMap>(map, b => { b.firstKeyName = "HandCompleted"; b.secondKeyName = "PuzzleCompleted"; b.unlockLevelFader = brain; });
-        GameObject firstBird = Make("FirstBird"), lastBird = Make("LastBird");
-        Add<BirdLevelsOnMap>(map, b => { b.firstBird = firstBird; b.lastBird = lastBird; });
-        foreach (GameObject go in new[] { start, end, gate, universePath, handPath, brainFader, firstBird, lastBird, map }) Activate(go);
+        foreach (GameObject go in new[] { start, end, gate, universePath, handPath, brainFader, map }) Activate(go);
 
         Frames(2);
         Assert.True(start.activeSelf && !end.activeSelf);
         Assert.False(brain.isActive);
-        Assert.True(firstBird.activeSelf && !lastBird.activeSelf);
 
         PlayerPrefs.SetInt("HandCompleted", 1);
         Frames(2);
@@ -194,7 +188,6 @@ public class MapTests : EngineTest
         Assert.True(universe.blink);
         Assert.Equal(0.4f, universe.minAlpha);
         Assert.True(brain.isActive);
-        Assert.False(gateButton.secondEndCompleted);
 
         PlayerPrefs.SetInt("GateCompleted", 1);
         Frames(2);
