@@ -41,7 +41,6 @@ public static class TitleScene
 
         GameObject music = Root("MusicController");
         AudioSource musicSource = music.AddComponent<AudioSource>();
-        musicSource.loop = musicSource.playOnAwake = true;
         musicSource.Play(); // plays on awake, as the scene's source is set to
         music.AddComponent<MusicController>();
         music.AddComponent<MusicBehaviour>();

@@ -78,7 +78,7 @@ namespace UnityEngine
     {
         float _volume = 1f;
         public AudioClip clip;
-        public bool mute, loop, playOnAwake;
+        public bool mute;
         public bool isPlaying { get; private set; }
         public float volume { get => _volume; set => _volume = Mathf.Clamp01(value); }
         // The last clip played with PlayOneShot and its volume scale, kept for the host to read.
@@ -87,7 +87,6 @@ namespace UnityEngine
         public int oneShotCount { get; private set; }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
         public void PlayOneShot(AudioClip c, float volumeScale = 1f) { lastOneShot = c; lastOneShotVolume = volumeScale; oneShotCount++; }
     }
 
@@ -139,14 +138,6 @@ namespace UnityEngine
         public AnimationClip[] animationClips = new AnimationClip[0];
     }
 
-    public struct AnimatorStateInfo
-    {
-        internal int hash;
-        public float normalizedTime { get; internal set; }
-        public bool IsName(string name) => Animator.StringToHash(name) == hash;
-        public int shortNameHash => hash;
-    }
-
     // No clips: the animator keeps the state that Play set, its normalized time (a clip lasts one second, scaled by
     // speed) and the parameters set. What a clip would animate is set by the host.
     public class Animator : Behaviour
@@ -175,14 +166,8 @@ namespace UnityEngine
         }
         public bool IsPlaying(string stateName) => stateHash == StringToHash(stateName);
         internal void Advance(float dt) { if (enabled && stateHash != 0) normalizedTime += dt * speed; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { hash = stateHash, normalizedTime = normalizedTime };
 
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-        public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters.Remove(name);
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public object GetParameter(string name) => parameters.TryGetValue(name, out object v) ? v : null;
     }
 }

@@ -117,8 +117,7 @@ namespace UnityEngine
     {
         public static bool visible = true;
         public static Texture2D texture { get; private set; }
-        public static Vector2 hotspot { get; private set; }
-        public static void SetCursor(Texture2D tex, Vector2 hot, CursorMode mode) { texture = tex; hotspot = hot; }
+        public static void SetCursor(Texture2D tex, Vector2 hot, CursorMode mode) => texture = tex;
     }
 
     public static class Debug

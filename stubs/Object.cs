@@ -108,7 +108,6 @@ namespace UnityEngine
             }
             return default;
         }
-        public bool CompareTag(string t) => tag == t;
 
         public static GameObject Find(string path)
         {
@@ -157,9 +156,6 @@ namespace UnityEngine
     {
         public void Invoke(string methodName, float time) => Runtime.invokes.Add(new Runtime.Timer(this, methodName, Time.time + time, -1f));
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Runtime.invokes.Add(new Runtime.Timer(this, methodName, Time.time + time, repeatRate));
-        public void CancelInvoke() => Runtime.invokes.RemoveAll(t => t.target == this);
-        public void CancelInvoke(string methodName) => Runtime.invokes.RemoveAll(t => t.target == this && t.method == methodName);
-        public bool IsInvoking(string methodName) => Runtime.invokes.Exists(t => t.target == this && t.method == methodName);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -224,7 +220,6 @@ namespace UnityEngine
         }
 
         public void Translate(Vector3 translation) => position += rotation * translation;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
         public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
         public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
 

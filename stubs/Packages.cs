@@ -54,9 +54,8 @@ public class iOSHapticFeedback : MonoBehaviour
         }
     }
     public static iOSFeedbackType? lastTriggered { get; internal set; }
-    public static int triggerCount { get; internal set; }
-    public void Trigger(iOSFeedbackType type) { lastTriggered = type; triggerCount++; }
-    internal static void Reset() { instance = null; lastTriggered = null; triggerCount = 0; }
+    public void Trigger(iOSFeedbackType type) => lastTriggered = type;
+    internal static void Reset() { instance = null; lastTriggered = null; }
 }
 
 namespace UnityEngine.Analytics

@@ -279,6 +279,45 @@ public class MenuAndSettingsTests : EngineTest
     }
 
     [Fact]
+    public void TheFirstSwitchToExpertModeShowsItsInfoBoxWhichBlocksEscapeUntilItsCloseButtonClosesIt()
+    {
+        Menu();
+        GameObject toggle = null, close = null, shade = null;
+        loadLevelButton circle = null; ExitGameBox exitBox = null;
+        EngineHost.RegisterScene("Level1", () =>
+        {
+            MainCamera();
+            circle = Add<loadLevelButton>(Activate(Make("CompleteCircle")), l => l.levelName = "ParkMap");
+            exitBox = Add<ExitGameBox>(Make("ExitBox")); // asleep: the info box only mutes it
+            GameObject box = Make("ExpertInfo", null, new Vector3(17, 0, 0));
+            shade = Activate(Make("Shade", box));
+            Add<SpriteRenderer>(shade);
+            close = Activate(Button("Close", box, new Vector3(0, 0, -1)));
+            boxCloseButton closeScript = Add<boxCloseButton>(close);
+            Add<FadeAndColliderSwitch>(box, f => { f.isActive = false; f.fadeObjects.Add(shade); f.objectColliders.Add(close.GetComponent<Collider2D>()); });
+            AboutExpertModeBox info = Add<AboutExpertModeBox>(box, a => { a.closeButton = closeScript; a.exitGameBox = exitBox; });
+            toggle = Button("Expert", null, new Vector3(0, -4, 0));
+            (GameObject on, GameObject off) = Icons(toggle);
+            Add<ExpertModeMenuButton>(toggle, b => { b.activeIcon = on; b.inactiveIcon = off; b.aboutExpertModeBox = info; });
+            Activate(box); Activate(toggle);
+        });
+        EngineHost.StartScene("Level1");
+        EngineHost.Step();
+
+        EngineHost.Tap(toggle);
+        EngineHost.Run(1f);
+        Assert.True(circle.escDisabled);
+        Assert.True(exitBox.muted);
+        Assert.Equal(1f, shade.GetComponent<Renderer>().material.color.a);
+
+        EngineHost.Tap(close);
+        EngineHost.Run(1f);
+        Assert.False(circle.escDisabled);
+        Assert.False(exitBox.muted);
+        Assert.Equal(1, PlayerPrefs.GetInt("ExpertModeInfoShown"));
+    }
+
+    [Fact]
     public void AboutOpensItsBoxAndALinkOpensItsUrl()
     {
         MainCamera();
