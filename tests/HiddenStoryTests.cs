@@ -240,6 +240,10 @@ public class HiddenStoryTests : EngineTest
         StoryBook();
         HSLocalizationBehaviour hsLoc = story.GetComponent<HSLocalizationBehaviour>();
         hsLoc.LoadNewlanguage("FR"); // as the language menu does on a choice
+        GameObject area = Make("LocalizationArea", menu.gameObject, new Vector3(0, 0, 5)); // the persistent menu's hold area, behind the pages
+        Add<BoxCollider2D>(area, c => c.size = new Vector2(12, 20));
+        Add<localizationArea>(area, a => { a.menuBehaviourScript = menu; a.hsScript = story; a.hsCamScript = pages; a.hsLocalizationBehaviourScript = hsLoc; a.colliderMask = Child("LocColliderMask", menu.gameObject); a.newSceneLoaded = true; });
+        Activate(area);
 
         EngineHost.Tap(hsButton);
         EngineHost.Run(1f);
@@ -255,10 +259,10 @@ public class HiddenStoryTests : EngineTest
 
         TMPro.TextMeshPro shown = pages.pageContainers[1].GetComponentInChildren<HSLocalizationPart>().parts[0].part;
         Assert.NotSame(translations[1], shown);
-        hsLoc.isActive = true; hsLoc.mouseIsUp = false; // the hold, as localizationArea passes it on
+        EngineHost.Press(area);
         EngineHost.Run(1f);
         Assert.Equal(1f, shown.color.a);
-        hsLoc.isActive = false; hsLoc.mouseIsUp = true;
+        EngineHost.Release();
         EngineHost.Run(0.5f);
         Assert.Equal(0f, shown.color.a);
     }
