@@ -69,7 +69,7 @@ public class LevelTests : EngineTest
         EngineHost.Run(1f);
 
         Assert.Same(stack.items[1], stack.currentItem);
-        Assert.Equal(0.5f, stack.items[1].GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime);
+        Assert.Equal(0.5f, stack.items[1].GetComponent<Animator>().normalizedTime);
         Assert.Equal(0f, stack.items[0].GetComponent<swipeObjectAnimation>().animationProgress);
         Assert.Equal(1f, progress.levelProgress);
         Assert.Equal(1, progress.moves);

@@ -39,7 +39,9 @@ public class MapTests : EngineTest
     [Fact]
     public void MapTravelDragsWithinBoundsLoadsTheLevelAndRevealsThePathOnce()
     {
-        Activate(Menu("ParkMap").gameObject);
+        GameObject menu = Menu("ParkMap").gameObject, story = Make("HiddenStory", menu); // Escape reads both
+        Add<HiddenStoryBehaviour>(story, h => h.fadeSquare = Make("StoryFade", story));
+        Activate(menu);
         EngineHost.RegisterScene("ParkMap", () =>
         {
             Add<MapCameraController>(MainCamera(), c => { c.min = 0; c.max = 8; c.snapToPoints = true; c.points = new float[] { 0, 2, 4, 6, 8 }; });
@@ -60,6 +62,7 @@ public class MapTests : EngineTest
             Activate(Button("CompleteCircle", Vector3.zero, b => { b.levelName = "ParkMap"; b.pathName = "HandPath"; b.mapStartPoint = 2; b.mapEndPoint = 6; }));
         });
         EngineHost.StartScene("ParkMap");
+        Activate(story); // it follows the camera, which the first scene brings
         Transform cam = Camera.main.transform;
 
         EngineHost.Press(new Vector2(540, 400));
@@ -78,7 +81,13 @@ public class MapTests : EngineTest
         Assert.Equal(8f, PlayerPrefs.GetFloat("prevMapCamPos"));
 
         PlayerPrefs.SetInt("HandCompleted", 1); // as the level's completion saves it
-        EngineHost.Tap(GameObject.Find("CompleteCircle"));
+        loadLevelButton circle = GameObject.Find("CompleteCircle").GetComponent<loadLevelButton>();
+        circle.escDisabled = true; // as AboutExpertModeBox sets it while its box is open
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Run(1f);
+        Assert.False(Camera.main.GetComponent<levelFadeIn>().isActive);
+        circle.escDisabled = false;
+        EngineHost.PressKey(KeyCode.Escape); // back to the map, as the circle's tap does
         RunUntilScene("ParkMap");
         Assert.Equal("ParkMap", PlayerPrefs.GetString("currentMap"));
         Assert.Equal(1, PlayerPrefs.GetInt("ParkMapReached"));
@@ -169,6 +178,8 @@ public class MapTests : EngineTest
         GameObject map = Make("Map");
         Add<MapGlobal>(map, m => { m.HandGateWrap = gate; m.universePath = universePath; m.handPath = handPath; });
         Add<BrainLevelMap>(map, b => { b.firstKeyName = "HandCompleted"; b.secondKeyName = "PuzzleCompleted"; b.unlockLevelFader = brain; });
+        GameObject firstBird = Make("FirstBird", map), lastBird = Make("LastBird", map);
+        Add<BirdLevelsOnMap>(map, b => { b.firstBird = firstBird; b.lastBird = lastBird; });
         foreach (GameObject go in new[] { start, end, gate, universePath, handPath, brainFader, map }) Activate(go);
 
         Frames(2);
@@ -193,5 +204,6 @@ public class MapTests : EngineTest
         Frames(2);
         Assert.True(end.activeSelf && !start.activeSelf);
         Assert.True(gateButton.secondEndCompleted);
+        Assert.True(firstBird.activeSelf && !lastBird.activeSelf); // only EndReached shows the last bird
     }
 }
