@@ -91,11 +91,11 @@ namespace UnityEngine
         {
             if (!activeInHierarchy) return default;
             T own = GetComponent<T>();
-            if (own != null && (object)own is Component oc && oc) return own;
+            if (own != null) return own;
             foreach (Transform child in transform)
             {
                 T found = child.gameObject.GetComponentInChildren<T>();
-                if ((object)found is Component fc && fc) return found;
+                if (found != null) return found;
             }
             return default;
         }
@@ -104,7 +104,7 @@ namespace UnityEngine
             for (Transform t = transform; t != null; t = t.parent)
             {
                 T found = t.gameObject.GetComponent<T>();
-                if ((object)found is Component fc && fc) return found;
+                if (found != null) return found;
             }
             return default;
         }

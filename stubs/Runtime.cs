@@ -282,10 +282,7 @@ namespace UnityEngine
         {
             for (Type t = to.GetType(); t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Flags | BindingFlags.DeclaredOnly))
-                {
-                    if (f.Name.Contains("<gameObject>")) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
-                }
             if (to is Behaviour b) { b.awoken = false; b.started = false; }
         }
 

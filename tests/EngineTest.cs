@@ -31,6 +31,9 @@ public abstract class EngineTest
 
     protected static GameObject Activate(GameObject go) { go.SetActive(true); return go; }
 
+    /// <summary>An object made and woken at once, for parts whose components need no inspector values first.</summary>
+    protected static GameObject MakeActive(string name, GameObject parent = null, Vector3 position = default) => Activate(Make(name, parent, position));
+
     /// <summary>Main Camera with levelFadeIn and its fade square, as every scene has it.</summary>
     protected static GameObject MainCamera()
     {

@@ -15,8 +15,7 @@ public class HiddenStoryTests : EngineTest
     HSPortalLines lines;
     MenuBehaviour menu;
 
-    static GameObject Child(string name, GameObject parent, Vector3 position = default) => Activate(Make(name, parent, position));
-    static SpriteRenderer Sprite(string name, GameObject parent) => Add<SpriteRenderer>(Child(name, parent));
+    static SpriteRenderer Sprite(string name, GameObject parent) => Add<SpriteRenderer>(MakeActive(name, parent));
     static AlphaControl Icon(string name, GameObject parent) { AlphaControl ac = Add<AlphaControl>(Make(name, parent)); Add<SpriteRenderer>(ac.gameObject); Activate(ac.gameObject); return ac; }
     static void Clips(GameObject go) => Add<Animator>(go, a => a.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip() } });
 
@@ -24,9 +23,9 @@ public class HiddenStoryTests : EngineTest
     {
         GameObject m = Make("MenuController");
         Add<AudioSource>(m);
-        GameObject open = Child("OpenButton", m, new Vector3(-20, 0, 0)); Add<FadeAndColliderSwitch>(open);
-        GameObject close = Child("CloseButton", m, new Vector3(-20, 2, 0)); Add<BoxCollider2D>(close);
-        menu = Add<MenuBehaviour>(m, b => { b.openButton = open; b.closeButton = close; b.menuContainer = Child("MenuContainer", m); b.collidersMask = Add<BoxCollider2D>(Child("Mask", m, new Vector3(-40, 0, 0))); });
+        GameObject open = MakeActive("OpenButton", m, new Vector3(-20, 0, 0)); Add<FadeAndColliderSwitch>(open);
+        GameObject close = MakeActive("CloseButton", m, new Vector3(-20, 2, 0)); Add<BoxCollider2D>(close);
+        menu = Add<MenuBehaviour>(m, b => { b.openButton = open; b.closeButton = close; b.menuContainer = MakeActive("MenuContainer", m); b.collidersMask = Add<BoxCollider2D>(MakeActive("Mask", m, new Vector3(-40, 0, 0))); });
         return Activate(m);
     }
 
@@ -43,12 +42,12 @@ public class HiddenStoryTests : EngineTest
         Add<FadeAndColliderSwitch>(s, f => f.isActive = false); // the back button's fader, first on the object
         Add<FadeAndColliderSwitch>(s, f => { f.isActive = false; f.fadeObjects.Add(visRef.gameObject); });
         GameObject p = Make("Pages", s); Add<BoxCollider2D>(p, c => c.size = new Vector2(6, 4));
-        GameObject container = Child("Container", p), row = Child("Buttons", s, new Vector3(0, -3, 0));
+        GameObject container = MakeActive("Container", p), row = MakeActive("Buttons", s, new Vector3(0, -3, 0));
         pages = Add<HSCameraController>(p, c =>
         {
             c.hsBehaviourScript = story; c.container = container; c.snapToPoints = true; c.mapKeys = Maps;
             c.points = Enumerable.Range(0, 8).Select(i => 4f * i).ToArray();
-            c.pageContainers = Enumerable.Range(0, 8).Select(i => Child("P" + i, container, new Vector3(4 * i, 0, 0))).ToArray();
+            c.pageContainers = Enumerable.Range(0, 8).Select(i => MakeActive("P" + i, container, new Vector3(4 * i, 0, 0))).ToArray();
             c.buttons = new GameObject[8];
         });
         bonusButton = Make("PortalButton", row, new Vector3(-4, -1, 0));
@@ -56,7 +55,7 @@ public class HiddenStoryTests : EngineTest
         HSBonusPageButton bonus = Add<HSBonusPageButton>(bonusButton, b =>
         {
             b.hsCamController = pages; b.hsBehaviourScript = story;
-            b.portalIconInCircle = Icon("PortalIcon", Child("InCircle", bonusButton)).gameObject;
+            b.portalIconInCircle = Icon("PortalIcon", MakeActive("InCircle", bonusButton)).gameObject;
             b.portalIconOutCircle = Icon("OutCircle", bonusButton).gameObject; b.lockIcon = Icon("Lock", bonusButton).gameObject;
         });
         pages.buttons[0] = Activate(bonusButton);
@@ -85,8 +84,8 @@ public class HiddenStoryTests : EngineTest
         portal = Add<HSPortalParts>(pp, x =>
         {
             x.hsCameraController = pages; x.hsPortalLines = lines; x.hsBonusPageButton = bonus; x.completeClipSuffix = "_completed"; x.rotationClipSuffix = "_rotation";
-            x.parts = Enumerable.Range(0, 7).Select(i => Child("Part" + i, pp)).ToArray();
-            x.blinkCircle = Icon("Blink", pp).gameObject; x.mapButton = Add<BoxCollider2D>(Child("Gate", pp, new Vector3(0, 0, 0))).gameObject;
+            x.parts = Enumerable.Range(0, 7).Select(i => MakeActive("Part" + i, pp)).ToArray();
+            x.blinkCircle = Icon("Blink", pp).gameObject; x.mapButton = Add<BoxCollider2D>(MakeActive("Gate", pp, new Vector3(0, 0, 0))).gameObject;
         });
         Activate(pp);
         back = Make("Back", s, new Vector3(2, 4, -1));
@@ -98,7 +97,7 @@ public class HiddenStoryTests : EngineTest
         back.GetComponent<HiddenStoryBackButton>().hiddenStoryButton = hsButton;
         HSLocalizationBehaviour hsLoc = Add<HSLocalizationBehaviour>(s, h => { h.hsCameraController = pages; h.menuBehaviourScript = menu; });
         menu.languageMenu = Add<LanguageMenu>(Make("LanguageMenu"), lm => lm.hsLocalizationBehaviour = hsLoc);
-        story.fadeSquare = Child("StoryFade", s); story.backCircle = Child("BackCircle", s); Add<Animator>(story.backCircle);
+        story.fadeSquare = MakeActive("StoryFade", s); story.backCircle = MakeActive("BackCircle", s); Add<Animator>(story.backCircle);
         story.hsCameraController = pages; story.hsPortalParts = portal; story.includeAllFaders = true;
         story.hiddenStoryButton = hsButton; story.hiddenStoryCloseButton = back;
         tutorial = Make("Tutorial", s, new Vector3(0, 0, -2));
@@ -106,7 +105,7 @@ public class HiddenStoryTests : EngineTest
         SpriteRenderer tutorialFade = Sprite("TutorialFade", tutorial);
         Add<FadeAndColliderSwitch>(tutorial, f => { f.isActive = false; f.fadeObjects.Add(tutorialFade.gameObject); f.objectColliders.Add(tutorialCollider); });
         Add<Animator>(tutorial);
-        Add<HSTutorialPart>(tutorial, t => { t.fadeSquare = tutorialFade.gameObject; t.buttonAnimator = Add<Animator>(Child("TapIcon", tutorial)); t.colliderMask = menu.collidersMask; });
+        Add<HSTutorialPart>(tutorial, t => { t.fadeSquare = tutorialFade.gameObject; t.buttonAnimator = Add<Animator>(MakeActive("TapIcon", tutorial)); t.colliderMask = menu.collidersMask; });
         story.tutorialPart = Activate(tutorial);
         Activate(back); Activate(p); Activate(l); Activate(hsButton); Activate(s);
         EngineHost.Step();
@@ -180,12 +179,12 @@ public class HiddenStoryTests : EngineTest
         GameObject s = Make("HiddenStory");
         FadeAndColliderSwitch backFader = Add<FadeAndColliderSwitch>(s, f => f.isActive = false);
         FadeAndColliderSwitch pagesFader = Add<FadeAndColliderSwitch>(s, f => f.isActive = false);
-        story = Add<HiddenStoryBehaviour>(s, h => { h.fadeSquare = Child("StoryFade", s); h.backCircle = Child("BackCircle", s); });
+        story = Add<HiddenStoryBehaviour>(s, h => { h.fadeSquare = MakeActive("StoryFade", s); h.backCircle = MakeActive("BackCircle", s); });
         Add<Animator>(story.backCircle);
-        GameObject tree = Make("Tree", Child("Page1", Child("Parts", s)));
+        GameObject tree = Make("Tree", MakeActive("Page1", MakeActive("Parts", s)));
         Add<FadeAndColliderSwitch>(tree); Add<HiddenStoryPart>(tree, h => h.visibilityReference = Sprite("VisRef", s).gameObject);
         Activate(tree); Activate(s);
-        GameObject icon = Child("Icon", null, new Vector3(3, 5, 0)), mask = Child("Mask", null);
+        GameObject icon = MakeActive("Icon", null, new Vector3(3, 5, 0)), mask = MakeActive("Mask", null);
         WordPickupLine pickup = Add<WordPickupLine>(Make("Pickup"), w => { w.icon = icon; w.mask = mask; w.line = Sprite("Line", w.gameObject).gameObject; });
         Activate(pickup.gameObject);
         GameObject word = Make("BirdWord", null, new Vector3(0, 2, 0));
@@ -193,7 +192,7 @@ public class HiddenStoryTests : EngineTest
         Add<HiddenStoryLevelWord>(word, h => { h.hiddenStoryWordName = "Bird"; h.progressKey = 2; h.alphaRef = Sprite("Ref", word).gameObject; h.overRect = Sprite("Rect", word).gameObject; h.pickupAnimScript = pickup; h.pickupAnimColor = new Color(1, 0, 0, 1); });
         Activate(word);
         GameObject mapRect = Make("MapRect");
-        Add<HiddenStoryMapWord>(Child("MapWord", null, new Vector3(0, -20, 0)), m => m.hiddenStoryWordName = "Bird").overRect = mapRect;
+        Add<HiddenStoryMapWord>(MakeActive("MapWord", null, new Vector3(0, -20, 0)), m => m.hiddenStoryWordName = "Bird").overRect = mapRect;
         GameObject treeWord = Make("TreeWord", null, new Vector3(0, -2, 0));
         Add<BoxCollider2D>(treeWord); Add<FadeAndColliderSwitch>(treeWord); Add<Animator>(treeWord);
         Add<FoundNewWord>(treeWord, f => { f.hiddenStoryPart = "Page1"; f.hiddenStoryWordName = "Tree"; f.wordCollider = treeWord.GetComponent<Collider2D>(); });
@@ -232,7 +231,7 @@ public class HiddenStoryTests : EngineTest
         for (int i = 1; i < 8; i++)
         {
             GameObject prefab = Make($"HSLocalization_P{i}_FR");
-            translations[i] = Add<TMPro.TextMeshPro>(Child("Line", prefab));
+            translations[i] = Add<TMPro.TextMeshPro>(MakeActive("Line", prefab));
             Add<HSLocalizationPart>(prefab, h => h.parts = new[] { new HSLocalizationPartItem(translations[i], $"W{i}_0", null) });
             EngineHost.RegisterResource($"Localization/FR/HSLocalization_P{i}_FR", prefab);
             Activate(prefab); // an asset: active, but it never wakes
@@ -242,7 +241,7 @@ public class HiddenStoryTests : EngineTest
         hsLoc.LoadNewlanguage("FR"); // as the language menu does on a choice
         GameObject area = Make("LocalizationArea", menu.gameObject, new Vector3(0, 0, 5)); // the persistent menu's hold area, behind the pages
         Add<BoxCollider2D>(area, c => c.size = new Vector2(12, 20));
-        Add<localizationArea>(area, a => { a.menuBehaviourScript = menu; a.hsScript = story; a.hsCamScript = pages; a.hsLocalizationBehaviourScript = hsLoc; a.colliderMask = Child("LocColliderMask", menu.gameObject); a.newSceneLoaded = true; });
+        Add<localizationArea>(area, a => { a.menuBehaviourScript = menu; a.hsScript = story; a.hsCamScript = pages; a.hsLocalizationBehaviourScript = hsLoc; a.colliderMask = MakeActive("LocColliderMask", menu.gameObject); a.newSceneLoaded = true; });
         Activate(area);
 
         EngineHost.Tap(hsButton);

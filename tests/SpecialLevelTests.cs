@@ -6,12 +6,11 @@ using Xunit;
 
 public class SpecialLevelTests : EngineTest
 {
-    static GameObject Obj(string name, GameObject parent = null) => Activate(Make(name, parent));
 
     static FadeAndColliderSwitch Switch(GameObject go, bool active, GameObject faded = null) =>
         Add<FadeAndColliderSwitch>(go, f => { f.isActive = active; if (faded) f.fadeObjects.Add(faded); });
 
-    static FadeAndColliderSwitch Stack(string name, bool active, GameObject faded = null) => Switch(Obj(name), active, faded);
+    static FadeAndColliderSwitch Stack(string name, bool active, GameObject faded = null) => Switch(MakeActive(name), active, faded);
 
     static AlphaControl Line(string name)
     {
@@ -66,7 +65,7 @@ public class SpecialLevelTests : EngineTest
     {
         GameObject arrows = Make("Arrows"), text = Make("TutorialText"), back = Make("Background"), line = Make("Line");
         Add<Animator>(arrows);
-        Obj("HideSquare", arrows);
+        MakeActive("HideSquare", arrows);
         Add<Animator>(text);
         Add<TextAnimation>(text, t => { t.amountOfFrames = 30; t.steps = 5; });
         Add<TutorialText>(text, t => t.level = "FirstBird");
@@ -247,7 +246,7 @@ public class SpecialLevelTests : EngineTest
         Animator anim = Add<Animator>(root);
         UniverseglobalAnimator globalAnimator = Add<UniverseglobalAnimator>(root);
         GameObject particles = Make("Particles", root);
-        FadeAndColliderSwitch[] pFacs = new[] { "PCyan", "PRed", "PYellow" }.Select(n => Switch(Obj(n, particles), true)).ToArray();
+        FadeAndColliderSwitch[] pFacs = new[] { "PCyan", "PRed", "PYellow" }.Select(n => Switch(MakeActive(n, particles), true)).ToArray();
         Add<BoxCollider2D>(word); Add<ParticlesWordMouseDetection>(word);
         FadeAndColliderSwitch atom = Stack("Atom", true);
         AlphaControl yellowCircle = Line("PYellowCircle"), cyanCircle = Line("PCyanCircle");
@@ -348,21 +347,21 @@ public class SpecialLevelTests : EngineTest
         PlayerPrefs.SetInt("SoundEnabled", 1);
         PlayerPrefs.SetString("currentMap", "UniversityMap");
         MenuBehaviour menu = EnglishMenu();
-        GameObject Icon(string name) => Obj(name, menu.gameObject);
+        GameObject Icon(string name) => MakeActive(name, menu.gameObject);
         Add<SoundMenuButton>(Icon("Sound"), b => { b.activeIcon = Icon("SoundOn"); b.inactiveIcon = Icon("SoundOff"); });
         Add<MusicMenuButton>(Icon("Music"), b => { b.activeIcon = Icon("MusicOn"); b.inactiveIcon = Icon("MusicOff"); });
         ExpertModeMenuButton expert = Add<ExpertModeMenuButton>(Icon("Expert"), b => { b.activeIcon = Icon("ExpertOn"); b.inactiveIcon = Icon("ExpertOff"); });
         GameObject music = Make("MusicController"), story = Make("HiddenStory"), pages = Make("Pages", story);
         Add<AudioSource>(music);
         MusicBehaviour musicScript = Add<MusicBehaviour>(music);
-        HSCameraController pager = Add<HSCameraController>(pages, h => { h.container = Obj("Container", pages); h.points = new[] { 0f, 2f }; h.checkOnStartup = false; });
+        HSCameraController pager = Add<HSCameraController>(pages, h => { h.container = MakeActive("Container", pages); h.points = new[] { 0f, 2f }; h.checkOnStartup = false; });
         Add<HiddenStoryBehaviour>(story, h => { h.fadeSquare = Make("StoryFade", story); h.hsCameraController = pager; });
         foreach (GameObject go in new[] { music, pages, story, menu.gameObject }) Object.DontDestroyOnLoad(Activate(go));
 
-        GameObject wheel = Make("Wheel"), wrap = Obj("Wrap"), birds = Make("Birds", wrap), end = Make("End"), text = Make("Text");
+        GameObject wheel = Make("Wheel"), wrap = MakeActive("Wrap"), birds = Make("Birds", wrap), end = Make("End"), text = Make("Text");
         CircularAnimation turn = Wheel(wheel);
         CircularObjectController handle = Add<CircularObjectController>(wheel);
-        Animator birdsAnim = Add<Animator>(birds), textAnim = Add<Animator>(text), flock = Add<Animator>(Obj("Flock"));
+        Animator birdsAnim = Add<Animator>(birds), textAnim = Add<Animator>(text), flock = Add<Animator>(MakeActive("Flock"));
         Add<LastBirdLevelBirdsStartAnim>(birds, b => { b.controller = wheel; b.wrap = wrap; });
         FadeAndColliderSwitch circle = Stack("CompleteCircle", false), buttonFade = Stack("ButtonFade", false), expertIcon = Stack("ExpertIcon", true);
         circle.objectColliders.Add(Add<BoxCollider2D>(end));
@@ -383,7 +382,7 @@ public class SpecialLevelTests : EngineTest
         EngineHost.RegisterScene("Titles", () =>
         {
             second = Stack("SecondText", false);
-            credits = Add<TextMeshPro>(Obj("Credits"));
+            credits = Add<TextMeshPro>(MakeActive("Credits"));
             endButton = Make("EndButton");
             Add<BoxCollider2D>(endButton); Add<TitlesEndLoadLevelButton>(endButton);
             Activate(endButton);

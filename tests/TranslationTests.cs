@@ -5,8 +5,7 @@ using Xunit;
 
 public class TranslationTests : EngineTest
 {
-    static GameObject On(string name, GameObject parent = null, Vector3 position = default) => Activate(Make(name, parent, position));
-    static TextMeshPro Tmp(GameObject parent) => Add<TextMeshPro>(On("Text", parent));
+    static TextMeshPro Tmp(GameObject parent) => Add<TextMeshPro>(MakeActive("Text", parent));
 
     // A scene's own keys after the shipped file of that language, served in its place.
     static void Register(string language, string sceneText)
@@ -17,9 +16,9 @@ public class TranslationTests : EngineTest
 
     static GameObject Button(string language, GameObject parent, float x)
     {
-        GameObject b = On(language, parent, new Vector3(x, 0, 0));
+        GameObject b = MakeActive(language, parent, new Vector3(x, 0, 0));
         Add<BoxCollider2D>(b);
-        Add<ChooseLanguageButton>(b, c => { c.language = language; c.back = On("Back", b); });
+        Add<ChooseLanguageButton>(b, c => { c.language = language; c.back = MakeActive("Back", b); });
         return b;
     }
 
@@ -29,30 +28,30 @@ public class TranslationTests : EngineTest
     {
         GameObject root = Make("MenuController");
         Add<AudioSource>(root);
-        GameObject container = On("MenuContainer", root, new Vector3(containerX, 0, 0));
+        GameObject container = MakeActive("MenuContainer", root, new Vector3(containerX, 0, 0));
         MenuBehaviour menu = Add<MenuBehaviour>(root, m => { m.sceneType = sceneType; m.menuContainer = container; m.aspectRatioAndSize = Add<AspectRatioAndSize>(Make("Aspect", root)); });
         LanguageMenu lm = Add<LanguageMenu>(root, l => { l.menuBehaviour = menu; l.menuMarkers = markers; l.menuLabels = labels; menu.languageMenu = l; });
         lm.buttons = new[] { Button("EN", container, -1), Button("FR", container, 1) };
-        GameObject tut = On("LocalizationTutorial", root, new Vector3(20, 0, 0));
+        GameObject tut = MakeActive("LocalizationTutorial", root, new Vector3(20, 0, 0));
         lm.localizationTutorial = menu.localizationTutorial = Add<LocalizationTutorial>(tut, t =>
         {
-            t.closeButton = On("Close", tut); t.eyeIcon = On("Eye", tut); Add<SpriteRenderer>(t.eyeIcon);
-            t.eyeLabel = Add<TextMesh>(On("EyeLabel", tut));
+            t.closeButton = MakeActive("Close", tut); t.eyeIcon = MakeActive("Eye", tut); Add<SpriteRenderer>(t.eyeIcon);
+            t.eyeLabel = Add<TextMesh>(MakeActive("EyeLabel", tut));
             t.tapHoldText = t.understandText = t.birdsText = Tmp(tut);
             t.tapHoldTextKey = t.understandTextKey = t.birdsTextKey = "TapToContinue";
             t.menuBehaviour = menu; t.languageMenu = lm;
         });
-        GameObject hs = On("HSTutorial", root);
+        GameObject hs = MakeActive("HSTutorial", root);
         lm.hsTutorialLocalization = Add<HSTutorialLocalization>(hs, h =>
         {
             h.youText = h.foundText = h.firstText = h.tapText = h.openText = Tmp(hs);
             h.youTextKey = h.foundTextKey = h.firstTextKey = h.tapTextKey = h.openTextKey = "TapToContinue";
-            h.foundRectangle = On("Found", hs); h.foundBorderSR = Add<SpriteRenderer>(h.foundRectangle);
+            h.foundRectangle = MakeActive("Found", hs); h.foundBorderSR = Add<SpriteRenderer>(h.foundRectangle);
         });
         lm.hsLocalizationBehaviour = Add<HSLocalizationBehaviour>(Make("HSLocalization", root));
-        GameObject box = On("NewGameBox", root);
+        GameObject box = MakeActive("NewGameBox", root);
         lm.newGameBox = lm.quitGameBox = Add<NewGameBoxLocalization>(box, b => { b.languageMenu = lm; b.textScripts = new[] { Tmp(box) }; b.textKeys = new[] { "StartSound" }; });
-        GameObject multi = On("Multi", root);
+        GameObject multi = MakeActive("Multi", root);
         lm.multiLocalizationScripts = new[] { Add<singleMultiLocalization>(multi, s => { s.languageMenu = lm; s.textScript = Tmp(multi); s.textKey = "TutorialEnd"; s.multiline = true; }) };
         Activate(root);
         return lm;
@@ -62,7 +61,7 @@ public class TranslationTests : EngineTest
     public void TheFrenchButtonRelabelsTheMenuAndEnglishRestoresIt()
     {
         MainCamera();
-        GameObject label = On("Label");
+        GameObject label = MakeActive("Label");
         TextMesh text = Add<TextMesh>(label, t => t.text = "Choose your language");
         LanguageMenu menu = Menu("title", 0, new[] { "StartLanguageChoice" }, label);
         TextMeshPro box = menu.newGameBox.textScripts[0], multi = menu.multiLocalizationScripts[0].textScript;
@@ -96,7 +95,7 @@ public class TranslationTests : EngineTest
             Add<LevelMainProgress>(cam, p => p.progressOffset = 1);
             GameObject item = Make("Localization");
             level.line = Tmp(item);
-            level.completed = Add<TextMesh>(On("LevelCompleted"), t => t.text = "Level completed");
+            level.completed = Add<TextMesh>(MakeActive("LevelCompleted"), t => t.text = "Level completed");
             level.item = Add<LocalizationItem>(item, i => { i.localizationText = level.line; i.levelCompletedText = level.completed; });
             Add<LocalizationBehaviour>(cam, b => b.localizationItems = new[] { level.item });
             LanguageMenu menu = Menu("level", -17, new string[0]);
@@ -106,8 +105,8 @@ public class TranslationTests : EngineTest
             {
                 a.hsScript = Add<HiddenStoryBehaviour>(Make("HiddenStory"));
                 a.menuBehaviourScript = menu.menuBehaviour;
-                a.colliderMask = On("ColliderMask");
-                a.backgroundSR = Add<SpriteRenderer>(On("Background"));
+                a.colliderMask = MakeActive("ColliderMask");
+                a.backgroundSR = Add<SpriteRenderer>(MakeActive("Background"));
             });
             Activate(item); Activate(level.area);
         });
