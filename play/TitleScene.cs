@@ -10,23 +10,9 @@ using UnityEngine;
 public static class TitleScene
 {
     public static readonly string[] Maps = { "ParkMap", "GateMap", "CityMap", "StairsMap", "TrainMap", "LocationMap", "BrainMap", "UniversityMap", "BonusMap" };
-    static readonly string[] Languages = { "EN", "ZHS", "JP", "KO", "DE", "FR", "ES", "PT", "RU", "UA" };
-
-    // Keys that only the scene names (inspector fields of the hidden story and hold tutorials), added to every
-    // language file as the scene's own text.
-    const string SceneText =
-        "*HSTutorialYou You have\n*HSTutorialFound found\n*HSTutorialFirst your first word\n*HSTutorialTap Tap\n" +
-        "*HSTutorialOpen to open the story\n*LocTutorialTapHold Tap and hold to translate\n" +
-        "*LocTutorialUnderstand Now you understand\n*LocTutorialBirds Hold to read the birds\n";
-
-    /// <summary>Registers Title, the scenes it loads and the scene's text; call after EngineHost.Reset.</summary>
+    /// <summary>Registers Title and the scenes it loads; call after EngineHost.Reset.</summary>
     public static void Register()
     {
-        foreach (string code in Languages)
-        {
-            string path = "Localization/" + code + "/" + code;
-            EngineHost.RegisterResource(path, new TextAsset(((TextAsset)Resources.Load(path)).text + SceneText) { name = code });
-        }
         EngineHost.RegisterScene("Title", Build);
         EngineHost.RegisterScene("Tutorial", () => Activate(MainCamera()));
         foreach (string map in Maps) EngineHost.RegisterScene(map, () => Activate(MainCamera()));
@@ -85,7 +71,7 @@ public static class TitleScene
         tutorial.languageMenu = languageMenu;
 
         // The hidden story: kept across scenes, below the view until opened; its pages are not open here.
-        GameObject story = Root("HiddenStoryController");
+        GameObject story = Root("HiddenStory");
         story.AddComponent<HiddenStoryController>();
         HiddenStoryBehaviour storyBehaviour = story.AddComponent<HiddenStoryBehaviour>();
         storyBehaviour.fadeSquare = Child("HSFadeSquare", story);
@@ -105,6 +91,8 @@ public static class TitleScene
         hsTutorial.hsLocalizationBehaviour = storyLocalization;
         (hsTutorial.youText, hsTutorial.youTextKey) = (Tmp("YouText", storyTutorial, 0, ""), "HSTutorialYou");
         (hsTutorial.foundText, hsTutorial.foundTextKey) = (Tmp("FoundText", storyTutorial, -1, ""), "HSTutorialFound");
+        hsTutorial.foundRectangle = Child("FoundRectangle", hsTutorial.foundText.gameObject);
+        hsTutorial.foundBorderSR = Child("FoundBorder", hsTutorial.foundText.gameObject).AddComponent<SpriteRenderer>();
         (hsTutorial.firstText, hsTutorial.firstTextKey) = (Tmp("FirstText", storyTutorial, -2, ""), "HSTutorialFirst");
         (hsTutorial.tapText, hsTutorial.tapTextKey) = (Tmp("TapText", storyTutorial, -3, ""), "HSTutorialTap");
         (hsTutorial.openText, hsTutorial.openTextKey) = (Tmp("OpenText", storyTutorial, -4, ""), "HSTutorialOpen");

@@ -225,6 +225,7 @@ public class HiddenStoryTests : EngineTest
     public void FirstOpeningShowsTheTutorialAndHoldingShowsThePagesTranslatedParts()
     {
         Found("W1_0");
+        PlayerPrefs.SetString("language", "FR");
         PlayerPrefs.SetInt("HS_Tutorial_Shown", 0);
         PlayerPrefs.SetString("currentMap", "ParkMap");
         var translations = new TMPro.TextMeshPro[8];
@@ -239,6 +240,14 @@ public class HiddenStoryTests : EngineTest
         StoryBook();
         HSLocalizationBehaviour hsLoc = story.GetComponent<HSLocalizationBehaviour>();
         hsLoc.LoadNewlanguage("FR"); // as the language menu does on a choice
+        TMPro.TextMeshPro Text() => Add<TMPro.TextMeshPro>(MakeActive("Text", tutorial));
+        HSTutorialLocalization texts = Add<HSTutorialLocalization>(tutorial, h =>
+        {
+            (h.youText, h.foundText, h.firstText, h.tapText, h.openText) = (Text(), Text(), Text(), Text(), Text());
+            (h.youTextKey, h.foundTextKey, h.firstTextKey, h.tapTextKey, h.openTextKey) = ("HSTutorialYou", "HSTutorialFound", "HSTutorialFirst", "HSTutorialTap", "HSTutorialOpen");
+            h.foundRectangle = MakeActive("FoundRectangle", tutorial); h.foundBorderSR = Add<SpriteRenderer>(h.foundRectangle);
+            h.hsLocalizationBehaviour = hsLoc;
+        });
         GameObject area = Make("LocalizationArea", menu.gameObject, new Vector3(0, 0, 5)); // the persistent menu's hold area, behind the pages
         Add<BoxCollider2D>(area, c => c.size = new Vector2(12, 20));
         Add<localizationArea>(area, a => { a.menuBehaviourScript = menu; a.hsScript = story; a.hsCamScript = pages; a.hsLocalizationBehaviourScript = hsLoc; a.colliderMask = MakeActive("LocColliderMask", menu.gameObject); a.newSceneLoaded = true; });
@@ -249,6 +258,8 @@ public class HiddenStoryTests : EngineTest
         Assert.True(story.isOpen);
         Assert.True(tutorial.GetComponent<FadeAndColliderSwitch>().isActive);
         Assert.False(pages.pageContainers[2].activeSelf);
+        Assert.Equal("Vous avez trouvé votre premier mot", string.Join(" ", texts.youText.text, texts.foundText.text, texts.firstText.text));
+        Assert.Equal(2.9f, texts.foundRectangle.transform.localScale.x);
 
         EngineHost.Tap(tutorial);
         EngineHost.Run(1f);

@@ -7,13 +7,6 @@ public class TranslationTests : EngineTest
 {
     static TextMeshPro Tmp(GameObject parent) => Add<TextMeshPro>(MakeActive("Text", parent));
 
-    // A scene's own keys after the shipped file of that language, served in its place.
-    static void Register(string language, string sceneText)
-    {
-        string path = "Localization/" + language + "/" + language;
-        EngineHost.RegisterResource(path, new TextAsset(((TextAsset)Resources.Load(path)).text + sceneText));
-    }
-
     static GameObject Button(string language, GameObject parent, float x)
     {
         GameObject b = MakeActive(language, parent, new Vector3(x, 0, 0));
@@ -37,15 +30,15 @@ public class TranslationTests : EngineTest
         {
             t.closeButton = MakeActive("Close", tut); t.eyeIcon = MakeActive("Eye", tut); Add<SpriteRenderer>(t.eyeIcon);
             t.eyeLabel = Add<TextMesh>(MakeActive("EyeLabel", tut));
-            t.tapHoldText = t.understandText = t.birdsText = Tmp(tut);
-            t.tapHoldTextKey = t.understandTextKey = t.birdsTextKey = "TapToContinue";
+            (t.tapHoldText, t.understandText, t.birdsText) = (Tmp(tut), Tmp(tut), Tmp(tut));
+            (t.tapHoldTextKey, t.understandTextKey, t.birdsTextKey) = ("LocTutorialTapHold", "LocTutorialUnderstand", "LocTutorialBirds");
             t.menuBehaviour = menu; t.languageMenu = lm;
         });
         GameObject hs = MakeActive("HSTutorial", root);
         lm.hsTutorialLocalization = Add<HSTutorialLocalization>(hs, h =>
         {
-            h.youText = h.foundText = h.firstText = h.tapText = h.openText = Tmp(hs);
-            h.youTextKey = h.foundTextKey = h.firstTextKey = h.tapTextKey = h.openTextKey = "TapToContinue";
+            (h.youText, h.foundText, h.firstText, h.tapText, h.openText) = (Tmp(hs), Tmp(hs), Tmp(hs), Tmp(hs), Tmp(hs));
+            (h.youTextKey, h.foundTextKey, h.firstTextKey, h.tapTextKey, h.openTextKey) = ("HSTutorialYou", "HSTutorialFound", "HSTutorialFirst", "HSTutorialTap", "HSTutorialOpen");
             h.foundRectangle = MakeActive("Found", hs); h.foundBorderSR = Add<SpriteRenderer>(h.foundRectangle);
         });
         lm.hsLocalizationBehaviour = Add<HSLocalizationBehaviour>(Make("HSLocalization", root));
@@ -80,15 +73,15 @@ public class TranslationTests : EngineTest
         Assert.Equal("Tutorial completed\nTap to continue", multi.text);
     }
 
-    sealed class Level { public GameObject area; public LocalizationItem item; public TextMeshPro line; public TextMesh completed; public TranslucentImageSource blur; }
+    sealed class Level { public LocalizationTutorial tutorial; public GameObject area; public LocalizationItem item; public TextMeshPro line; public TextMesh completed; public TranslucentImageSource blur; }
 
-    // A level whose progress is 1, with its translation item, the hold area and the camera blur, started with the
-    // saved language.
+    // The first bird level (its lines ship in the language files) at progress 1, with its translation item, the hold
+    // area and the camera blur, started with the saved language.
     static Level StartLevel(string language)
     {
         PlayerPrefs.SetString("language", language);
         var level = new Level();
-        EngineHost.RegisterScene("Level1", () =>
+        EngineHost.RegisterScene("FirstBird", () =>
         {
             GameObject cam = MainCamera();
             level.blur = Add<TranslucentImageSource>(cam);
@@ -99,6 +92,7 @@ public class TranslationTests : EngineTest
             level.item = Add<LocalizationItem>(item, i => { i.localizationText = level.line; i.levelCompletedText = level.completed; });
             Add<LocalizationBehaviour>(cam, b => b.localizationItems = new[] { level.item });
             LanguageMenu menu = Menu("level", -17, new string[0]);
+            level.tutorial = menu.localizationTutorial;
             level.area = menu.localizationAreaBox = Make("LocalizationArea");
             Add<BoxCollider2D>(level.area, c => c.size = new Vector2(5, 9));
             menu.menuBehaviour.localizationAreaScript = Add<localizationArea>(level.area, a =>
@@ -110,20 +104,22 @@ public class TranslationTests : EngineTest
             });
             Activate(item); Activate(level.area);
         });
-        EngineHost.StartScene("Level1");
+        EngineHost.StartScene("FirstBird");
         EngineHost.Step();
         return level;
     }
 
     [Fact]
-    public void HoldingTheAreaShowsTheLineOfTheProgressOverTheBlur()
+    public void HoldingTheAreaShowsTheLineOfTheProgressOverTheBlurButNotOnAShortTapOrAnOpenMenu()
     {
-        Register("FR", "*Level1[5*0*0]\nUn\nDeux\nTrois\n*endOfBlock\n");
         Level level = StartLevel("FR");
+        Assert.Equal("Touchez et maintenez pour traduire", level.tutorial.tapHoldText.text);
 
         EngineHost.Press(level.area);
-        EngineHost.Run(1f);
-        Assert.Equal("Deux", level.line.text);
+        EngineHost.Run(0.1f);
+        Assert.Equal(0f, level.blur.Strength);
+        EngineHost.Run(0.9f);
+        Assert.Equal("Balayez encore", level.line.text);
         Assert.Equal(1f, level.line.color.a);
         Assert.Equal(40f, level.blur.Strength);
 
@@ -131,19 +127,6 @@ public class TranslationTests : EngineTest
         EngineHost.Run(0.5f);
         Assert.Equal(0f, level.line.color.a);
         Assert.Equal(0f, level.blur.Strength);
-    }
-
-    [Fact]
-    public void AShortTapOrAnOpenMenuShowsNothing()
-    {
-        Register("FR", "*Level1[5*0*0]\nUn\nDeux\n*endOfBlock\n");
-        Level level = StartLevel("FR");
-        EngineHost.Press(level.area);
-        EngineHost.Run(0.1f);
-        EngineHost.Release();
-        EngineHost.Run(0.5f);
-        Assert.Equal(0f, level.blur.Strength);
-        Assert.Equal(0f, level.line.color.a);
 
         level.area.GetComponent<localizationArea>().menuBehaviourScript.menuContainer.transform.position = Vector3.zero;
         EngineHost.Press(level.area);
@@ -163,12 +146,11 @@ public class TranslationTests : EngineTest
         Assert.Equal("Level completed", en.completed.text);
 
         EngineHost.Reset();
-        // A block with no style of its own takes the DefaultTextSettings.
-        Register("KO", "*Level1\n하나\n둘\n*endOfBlock\n");
+        // The level's block has no style of its own, so it takes the DefaultTextSettings.
         Level ko = StartLevel("KO");
         Assert.Equal("레벨 완료", ko.completed.text);
         Assert.Equal(65, ko.completed.fontSize);
-        Assert.Equal("<font=\"Gothic\">둘", ko.line.text);
+        Assert.Equal("<font=\"Gothic\">한 번 더 스와이프하세요", ko.line.text);
         Assert.Equal(5f, ko.line.fontSize);
     }
 }
