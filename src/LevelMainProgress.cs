@@ -18,12 +18,13 @@ public class LevelMainProgress : MonoBehaviour
         get
         {
             float progress = progressOffset;
-            // Each object holds a swipeObjectAnimation or a CircularAnimation; goals at rest give 0
-            // or 1, so the sum lands on whole numbers.
+            // Each object holds a swipeObjectAnimation, a swipeProgressLine (its progress, 0 to
+            // maxProgress) or a CircularAnimation; goals at rest give whole numbers, so the sum does too.
             foreach (GameObject item in progressObjects)
             {
                 swipeObjectAnimation swipeAnimation = item.GetComponent<swipeObjectAnimation>();
-                progress += swipeAnimation ? swipeAnimation.localLevelProgress : item.GetComponent<CircularAnimation>().localLevelProgress;
+                swipeProgressLine line = item.GetComponent<swipeProgressLine>();
+                progress += swipeAnimation ? swipeAnimation.localLevelProgress : line ? line.progress : item.GetComponent<CircularAnimation>().localLevelProgress;
             }
             return progress;
         }

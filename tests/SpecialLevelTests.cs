@@ -1,3 +1,4 @@
+using LeTai.Asset.TranslucentImage;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -74,26 +75,44 @@ public class SpecialLevelTests : EngineTest
         Switch(line, false);
         swipeProgressLine swipe = Add<swipeProgressLine>(line, l => { l.background = back; l.maxProgress = 5; l.dragSpeed = 10; l.mouseMaxOffset = 1; });
         foreach (GameObject go in new[] { arrows, text, back, line }) Activate(go);
-        TutorialLevel level = Add<TutorialLevel>(Level(), t => t.line = line);
+        GameObject cam = Level();
+        cam.GetComponent<LevelMainProgress>().progressObjects.Add(line);
+        TutorialLevel level = Add<TutorialLevel>(cam, t => t.line = line);
         EngineHost.RegisterScene("FirstBird", () => { });
         EngineHost.RegisterScene("Title", () => { });
         return (level, swipe, text);
     }
 
     [Fact]
-    public void TutorialLineFollowsTheDragAndTheEndTextLoadsTheNextLevel()
+    public void TutorialLineFollowsTheDragItsHintFollowsTheStepsAndTheEndTextLoadsTheNextLevel()
     {
+        PlayerPrefs.SetString("language", "DE");
         var (level, line, text) = Tutorial();
+        Add<TranslucentImageSource>(Camera.main.gameObject);
+        Add<Camera>(MakeActive("LocalizationCamera"));
+        GameObject hints = Make("TutorialLocalization"), endBack = MakeActive("EndBackground", null, new Vector3(-20, 0, 0));
+        Add<SpriteRenderer>(endBack);
+        TutorialLocalization hint = Add<TutorialLocalization>(hints, t => { t.startState = true; t.localizationText = Add<TextMeshPro>(MakeActive("Hint", hints)); t.background = endBack;
+            t.endTextScripts = new[] { Add<TextMeshPro>(Make("End", hints)), Add<TextMeshPro>(Make("Tap", hints)) }; t.storyText = MakeActive("Story", hints); Add<TextMeshPro>(t.storyText); });
+        Activate(hints);
         EngineHost.Run(0.6f);
         Assert.True(line.GetComponent<FadeAndColliderSwitch>().isActive);
+        Assert.Equal("Wische, um zu bewegen", hint.localizationText.text);
 
         EngineHost.Press(new Vector2(0, 960));
         EngineHost.Drag(new Vector2(216, 960)); // 1.125 world units: offset 0.1125, ten times faster
         Assert.Equal(1.125f, line.progress, 3);
+        EngineHost.Step();
+        Assert.Equal(1.125f, text.GetComponent<TextAnimation>().progressCounter, 3);
+        Assert.Equal(0.75f, hint.localizationText.color.a, 3);
+        EngineHost.Drag(new Vector2(500, 960)); // past the half step to 3: the next line swaps in while faded out
+        Assert.Equal("Gut gemacht", hint.localizationText.text);
         EngineHost.Drag(new Vector2(1080, 960));
         EngineHost.Release();
         Assert.Equal(5f, line.progress);
         Assert.True(level.endReached);
+        Assert.True(hint.endTextScripts[0].gameObject.activeSelf);
+        Assert.Equal("Tutorial abgeschlossen", hint.endTextScripts[0].text);
         Assert.False(text.GetComponent<Animator>().GetBool("endReached"));
         EngineHost.Run(1f);
         Assert.True(text.GetComponent<Animator>().GetBool("endReached"));
