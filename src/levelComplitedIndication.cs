@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// On Camera.main in levels. The level is completed, for good, once LevelMainProgress.levelProgress
 /// reaches progressTreshold; the result is saved under progressKeyName: 1, or in expert mode 3 for
-/// gold and 2 for silver, as ExpertModeMap reads it.
+/// gold and 2 for silver, as ExpertModeMap reads it; then the complete circle is switched on.
 /// </summary>
 public class levelComplitedIndication : MonoBehaviour
 {
@@ -44,6 +44,10 @@ public class levelComplitedIndication : MonoBehaviour
 
             localizationArea localizationAreaScript = FindObjectOfType<localizationArea>();
             if (localizationAreaScript) { localizationAreaScript.levelCompleted = true; }
+
+            // The level's one loadLevelButton is its complete circle, the way back to the map.
+            loadLevelButton completeCircle = FindObjectOfType<loadLevelButton>();
+            if (completeCircle) { completeCircle.GetComponent<FadeAndColliderSwitch>().isActive = true; }
         }
     }
 

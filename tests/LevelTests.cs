@@ -154,8 +154,10 @@ public class LevelTests : EngineTest
     {
         Add<MenuBehaviour>(Activate(Make("MenuController")));
         GameObject cam = LevelCamera(3, "");
-        GameObject circle = Make("CompleteCircle");
-        loadLevelButton circleButton = Add<loadLevelButton>(circle);
+        GameObject circle = Make("CompleteCircle", null, new Vector3(0, 6, 0));
+        BoxCollider2D circleCollider = Add<BoxCollider2D>(circle);
+        FadeAndColliderSwitch circleSwitch = Add<FadeAndColliderSwitch>(circle, f => { f.isActive = false; f.objectColliders.Add(circleCollider); });
+        loadLevelButton circleButton = Add<loadLevelButton>(circle, b => b.levelName = "ParkMap");
         CircularAnimation modificator = Wheel("Modificator", 0f, 0.5f, 1f);
         modificator.startAnchor = 1; // its lowering position: one goal fewer
         Add<DoubleLevelKeyModificator>(cam, d => { d.modificator = modificator.gameObject; d.completeCircle = circleButton; d.progressTreshold = 3; });
@@ -170,10 +172,12 @@ public class LevelTests : EngineTest
         first.animationProgress = 0.5f; // each goal swiped to its stop, as the stacks leave them
         EngineHost.Step();
         Assert.False(completion.levelCompleted);
+        Assert.False(circleSwitch.isActive);
         second.animationProgress = 0.5f;
         EngineHost.Step();
 
         Assert.True(completion.levelCompleted);
+        Assert.True(circleSwitch.isActive);
         Assert.Equal(1, PlayerPrefs.GetInt("HandCompleted"));
         EngineHost.Step();
         var sent = Assert.Single(UnityEngine.Analytics.AnalyticsEvent.sent);
@@ -182,6 +186,11 @@ public class LevelTests : EngineTest
         second.animationProgress = 0f;
         EngineHost.Step();
         Assert.True(completion.levelCompleted);
+
+        EngineHost.RegisterScene("ParkMap", () => { });
+        EngineHost.Tap(circle);
+        EngineHost.Run(1f);
+        Assert.Equal("ParkMap", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 
     [Theory]
