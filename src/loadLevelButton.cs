@@ -17,6 +17,7 @@ public class loadLevelButton : MonoBehaviour
     public bool escDisabled; // Set while AboutExpertModeBox is open.
 
     private bool loadScene;
+    private bool menuWasOpen; // As the frame began: the Escape that closes the menu does not also leave.
     private MenuBehaviour menuBehaviour;
     private HiddenStoryBehaviour hiddenStoryBehaviour;
 
@@ -32,8 +33,8 @@ public class loadLevelButton : MonoBehaviour
         if (GetComponent<map_level_warp>()) { GetComponent<map_level_warp>().levelCompleted = levelCompleted; }
 
         // As in LastBirdLevelEnd, Escape leaves the level only while the menu and the hidden story
-        // are closed (their own Escape closes them).
-        if (Input.GetKeyDown(KeyCode.Escape) && !escDisabled && menuBehaviour.sceneType == "level" && !menuBehaviour.isOpen && !hiddenStoryBehaviour.isOpen)
+        // are closed (their own Escape closes them), whichever script the engine updates first.
+        if (Input.GetKeyDown(KeyCode.Escape) && !escDisabled && menuBehaviour.sceneType == "level" && !menuWasOpen && !menuBehaviour.isOpen && !hiddenStoryBehaviour.isOpen)
         {
             OnMouseUp();
         }
@@ -59,6 +60,11 @@ public class loadLevelButton : MonoBehaviour
             SceneManager.LoadScene(levelName);
             loadScene = false;
         }
+    }
+
+    void LateUpdate()
+    {
+        menuWasOpen = menuBehaviour && menuBehaviour.isOpen;
     }
 
     void OnMouseUp()

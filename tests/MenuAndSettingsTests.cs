@@ -88,10 +88,15 @@ public class MenuAndSettingsTests : EngineTest
         {
             GameObject cam = MainCamera();
             Add<LevelMainProgress>(cam); Add<levelComplitedIndication>(cam, l => l.progressTreshold = 1);
+            Add<loadLevelButton>(MakeActive("CompleteCircle", null, new Vector3(0, -8, 0)), b => b.levelName = "ParkMap");
             levelLoads++;
         });
+        EngineHost.RegisterScene("ParkMap", () => MainCamera());
         EngineHost.StartScene("Level1");
         MenuBehaviour menu = Menu();
+        GameObject storyBook = Make("HiddenStory", menu.gameObject); // the circle's Escape reads it
+        Add<HiddenStoryBehaviour>(storyBook, h => h.fadeSquare = Make("StoryFade", storyBook));
+        Activate(storyBook);
         GameObject mc = menu.gameObject, asleep = mc.transform.Find("Asleep").gameObject, tutorial = Make("HSTutorial", asleep);
         // What a new game resets: the hidden story, the expert-mode button and the music, asleep here.
         Add<Animator>(tutorial);
@@ -138,6 +143,15 @@ public class MenuAndSettingsTests : EngineTest
         EngineHost.Run(0.6f);
         Assert.Equal(2, levelLoads);
         Assert.Equal("level", menu.sceneType);
+
+        EngineHost.Tap(menu.openButton); // the reloaded circle now updates after the menu's close button
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Run(1f);
+        Assert.False(menu.isOpen);
+        Assert.Equal("Level1", SceneManager.GetActiveScene().name);
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Run(1f);
+        Assert.Equal("ParkMap", SceneManager.GetActiveScene().name);
 
         PlayerPrefs.SetInt("SoundEnabled", 1);
         PlayerPrefs.SetInt("HandCompleted", 1);
