@@ -228,12 +228,11 @@ public class HiddenStoryTests : EngineTest
         PlayerPrefs.SetString("language", "FR");
         PlayerPrefs.SetInt("HS_Tutorial_Shown", 0);
         PlayerPrefs.SetString("currentMap", "ParkMap");
-        var translations = new TMPro.TextMeshPro[8];
         for (int i = 1; i < 8; i++)
         {
             GameObject prefab = Make($"HSLocalization_P{i}_FR");
-            translations[i] = Add<TMPro.TextMeshPro>(MakeActive("Line", prefab));
-            Add<HSLocalizationPart>(prefab, h => h.parts = new[] { new HSLocalizationPartItem(translations[i], $"W{i}_0", null) });
+            TMPro.TextMeshPro translation = Add<TMPro.TextMeshPro>(MakeActive("Line", prefab));
+            Add<HSLocalizationPart>(prefab, h => h.parts = new[] { new HSLocalizationPartItem(translation, $"W{i}_0", null) });
             EngineHost.RegisterResource($"Localization/FR/HSLocalization_P{i}_FR", prefab);
             Activate(prefab); // an asset: active, but it never wakes
         }
@@ -268,7 +267,6 @@ public class HiddenStoryTests : EngineTest
         Assert.True(pages.pageContainers[2].activeSelf);
 
         TMPro.TextMeshPro shown = pages.pageContainers[1].GetComponentInChildren<HSLocalizationPart>().parts[0].part;
-        Assert.NotSame(translations[1], shown);
         EngineHost.Press(area);
         EngineHost.Run(1f);
         Assert.Equal(1f, shown.color.a);

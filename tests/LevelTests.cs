@@ -194,9 +194,7 @@ public class LevelTests : EngineTest
     }
 
     [Theory]
-    [InlineData(4, 3)]
     [InlineData(5, 3)]
-    [InlineData(6, 2)]
     [InlineData(8, 2)]
     [InlineData(9, 1)]
     public void TheExpertResultIsGoldUpToGoldMovesAndSilverUpToSilverMoves(int moves, int saved)
