@@ -14,15 +14,13 @@ namespace UnityEngine
         public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
     }
 
-    public class Sprite : Object { }
-
     public struct Bounds
     {
-        public Vector3 center, size;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+        public Vector3 size;
+        public Bounds(Vector3 size) { this.size = size; }
     }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum FontStyle { }
 
     public struct CharacterInfo
     {
@@ -46,17 +44,15 @@ namespace UnityEngine
         public string sortingLayerName = "Default";
         public int sortingOrder;
         // Each renderer has a material of its own, whose colour is kept apart from SpriteRenderer.color.
-        public Material material { get => _material ??= new Material(); set => _material = value; }
-        // What the mesh covers: a unit square under the transform unless the host sets it.
-        Bounds? _bounds;
-        public Bounds bounds { get => _bounds ?? new Bounds(transform.position, transform.lossyScale); set => _bounds = value; }
+        public Material material { get => _material ??= new Material(); }
+        // What the mesh covers: a unit square under the transform.
+        public Bounds bounds { get => new Bounds(transform.lossyScale); }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Color color = Color.white;
-        public Sprite sprite;
-        public Vector2 size = Vector2.zero + new Vector2(1f, 1f);
+        public Vector2 size = new Vector2(1f, 1f);
     }
 
     public class MeshRenderer : Renderer { }
@@ -66,7 +62,6 @@ namespace UnityEngine
         public string text = "";
         public int fontSize;
         public float characterSize = 1f;
-        public float lineSpacing = 1f;
         public Color color = Color.white;
         public Font font = new Font();
         public FontStyle fontStyle;
@@ -77,17 +72,15 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         float _volume = 1f;
-        public AudioClip clip;
         public bool mute;
         public bool isPlaying { get; private set; }
         public float volume { get => _volume; set => _volume = Mathf.Clamp01(value); }
-        // The last clip played with PlayOneShot and its volume scale, kept for the host to read.
+        // The last clip played with PlayOneShot, kept for the host to read.
         public AudioClip lastOneShot { get; private set; }
-        public float lastOneShotVolume { get; private set; }
         public int oneShotCount { get; private set; }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip c, float volumeScale = 1f) { lastOneShot = c; lastOneShotVolume = volumeScale; oneShotCount++; }
+        public void PlayOneShot(AudioClip c, float volumeScale = 1f) { lastOneShot = c; oneShotCount++; }
     }
 
     public abstract class Collider2D : Behaviour

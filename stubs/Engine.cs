@@ -13,17 +13,16 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float timeScale = 1f;
         internal static void Advance(float dt)
         {
-            deltaTime = dt * timeScale;
+            deltaTime = dt;
             time += deltaTime;
             unscaledTime += dt;
         }
-        internal static void Reset() { deltaTime = time = unscaledTime = 0f; timeScale = 1f; }
+        internal static void Reset() { deltaTime = time = unscaledTime = 0f; }
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { Escape }
 
     public class Gyroscope
     {
@@ -78,19 +77,17 @@ namespace UnityEngine
     }
 
     public enum SystemLanguage { Chinese, ChineseSimplified, English, French, German, Japanese, Korean, Portuguese, Russian, Spanish, Ukrainian, Unknown }
-    public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, IPhonePlayer, Android }
 
     public static class Application
     {
         public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static string version = "1.0";
         public static int targetFrameRate = -1;
         public static bool quitCalled { get; internal set; }
         public static string lastOpenedURL { get; internal set; }
         public static void Quit() => quitCalled = true;
         public static void OpenURL(string url) => lastOpenedURL = url;
-        internal static void Reset() { systemLanguage = SystemLanguage.English; platform = RuntimePlatform.LinuxPlayer; version = "1.0"; targetFrameRate = -1; quitCalled = false; lastOpenedURL = null; }
+        internal static void Reset() { systemLanguage = SystemLanguage.English; version = "1.0"; targetFrameRate = -1; quitCalled = false; lastOpenedURL = null; }
     }
 
     public static class Screen
@@ -111,7 +108,7 @@ namespace UnityEngine
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = index;
     }
 
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorMode { }
 
     public static class Cursor
     {
@@ -160,7 +157,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => store[key] = value;
         public static void SetString(string key, string value) => store[key] = value;
         public static bool HasKey(string key) => store.ContainsKey(key);
-        public static void DeleteKey(string key) => store.Remove(key);
         public static void DeleteAll() => store.Clear();
         // The host's read-out of the store (the example start prints it); src/ does not use it.
         public static IReadOnlyDictionary<string, object> Entries => store;
@@ -198,12 +194,9 @@ namespace UnityEngine
     // Immediate-mode GUI: a button is pressed when the mouse goes down inside its rectangle (GUI y runs downwards).
     public static class GUI
     {
-        public static readonly List<string> labels = new List<string>();
-        internal static void BeginFrame() => labels.Clear();
-        public static void Label(Rect r, string text) => labels.Add(text);
+        public static void Label(Rect r, string text) { }
         public static bool Button(Rect r, string text)
         {
-            labels.Add(text);
             Vector3 m = Input.mousePosition;
             return Input.GetMouseButtonDown(0) && r.Contains(new Vector2(m.x, Screen.height - m.y));
         }
@@ -229,7 +222,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public float aspect => (float)Screen.width / Screen.height;

@@ -25,16 +25,14 @@ namespace UnityEngine
             Analytics.AnalyticsEvent.sent.Clear();
             iOSHapticFeedback.Reset();
             Debug.messages.Clear();
-            GUI.labels.Clear();
             Screen.width = 1080; Screen.height = 1920;
             SystemInfo.supportsGyroscope = false;
             PlayerPrefs.Load(playerPrefsFile);
         }
 
-        // A scene in the build list: LoadScene(name) runs its builder, which makes the scene's objects.
+        // A scene: LoadScene(name) runs its builder, which makes the scene's objects.
         public static void RegisterScene(string name, Action builder)
         {
-            if (!SceneManager.buildScenes.Contains(name)) SceneManager.buildScenes.Add(name);
             sceneBuilders[name] = builder;
         }
 
@@ -68,6 +66,5 @@ namespace UnityEngine
         public static void Tap(GameObject go) => Tap(ScreenPointOf(go));
         public static void PressKey(KeyCode key) { Input.hostKeys.Add(key); Step(); }
         public static void SetAxis(string name, float value) => Input.hostAxes[name] = value;
-        public static GameObject ObjectUnderMouse => Runtime.HitTest(Input.mousePosition);
     }
 }

@@ -38,14 +38,12 @@ namespace UnityEngine
         }
         public static T[] FindObjectsOfType<T>() where T : Object => Runtime.FindAll(typeof(T)).ConvertAll(o => (T)o).ToArray();
         public static Object Instantiate(Object original, Transform parent) => Runtime.Clone(original, parent);
-        public static T Instantiate<T>(T original) where T : Object => (T)Runtime.Clone(original, null);
     }
 
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool persistent, asset;
-        internal int sceneHandle;
         bool active = true;
         public string tag = "Untagged";
         public int layer;
@@ -56,7 +54,6 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            sceneHandle = Runtime.activeScene.handle;
             transform = new Transform { gameObject = this };
             components.Add(transform);
             Runtime.objects.Add(this);
@@ -128,7 +125,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
@@ -159,8 +155,6 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
     }
 
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         Transform _parent;
@@ -171,11 +165,8 @@ namespace UnityEngine
 
         public Transform parent { get => _parent; set => SetParent(value, true); }
         public Transform root => _parent == null ? this : _parent.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
@@ -201,10 +192,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => _parent == null ? localRotation : _parent.rotation * localRotation;
-            set => localRotation = _parent == null ? value : _parent.rotation.inverse * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
 
         public Vector3 TransformPoint(Vector3 p)
@@ -221,7 +209,6 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation) => position += rotation * translation;
         public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
-        public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
 
         public Transform Find(string path)
         {

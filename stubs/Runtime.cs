@@ -20,9 +20,8 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly List<Timer> invokes = new List<Timer>();
-        internal static Scene activeScene = new Scene("", -1, 0);
+        internal static Scene activeScene = new Scene("");
         internal static string pendingScene;
-        internal static int sceneCounter;
         static GameObject mouseOver, mousePressed;
 
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -33,7 +32,7 @@ namespace UnityEngine
             // The last run's objects count as destroyed, so singletons kept in static fields let go of them.
             foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             objects.Clear(); destroyQueue.Clear(); invokes.Clear();
-            activeScene = new Scene("", -1, 0); pendingScene = null; sceneCounter = 0;
+            activeScene = new Scene(""); pendingScene = null;
             mouseOver = mousePressed = null;
         }
 
@@ -137,7 +136,6 @@ namespace UnityEngine
             foreach (Animator a in Object.FindObjectsOfType<Animator>()) a.Advance(Time.deltaTime);
             RunTimers();
             foreach (Behaviour b in Behaviours()) if (b.started && b.isActiveAndEnabled) Send(b, "LateUpdate");
-            GUI.BeginFrame();
             foreach (Behaviour b in Behaviours()) if (b.started && b.isActiveAndEnabled) Send(b, "OnGUI");
             EndOfFrame();
         }
@@ -205,7 +203,7 @@ namespace UnityEngine
                 pendingScene = null;
                 foreach (GameObject go in objects.ToArray())
                     if (go.transform.parent == null && !go.persistent && !go.asset) DestroyNow(go);
-                activeScene = new Scene(name, SceneManager.BuildIndex(name), ++sceneCounter);
+                activeScene = new Scene(name);
                 if (EngineHost.sceneBuilders.TryGetValue(name, out Action build)) build();
                 SceneManager.RaiseLoaded(activeScene);
             }

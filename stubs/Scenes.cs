@@ -1,7 +1,6 @@
 // Stand-in for the engine's (Unity's) scene manager, events and the two namespaces the scripts only import.
 // A scene load is carried out at the end of the frame by Runtime; what a scene holds comes from the host's builder.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
@@ -10,27 +9,22 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         public string name { get; }
-        public int buildIndex { get; }
-        internal int handle { get; }
-        internal Scene(string name, int buildIndex, int handle) { this.name = name; this.buildIndex = buildIndex; this.handle = handle; }
+        internal Scene(string name) { this.name = name; }
     }
 
     public static class SceneManager
     {
         public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        internal static readonly List<string> buildScenes = new List<string>();
 
         public static Scene GetActiveScene() => Runtime.activeScene;
         public static void LoadScene(string sceneName) => Runtime.pendingScene = sceneName;
-        public static void LoadScene(int sceneBuildIndex) => Runtime.pendingScene = buildScenes[sceneBuildIndex];
-        internal static int BuildIndex(string name) => buildScenes.IndexOf(name);
         internal static void RaiseLoaded(Scene scene) => sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
-        internal static void Reset() { sceneLoaded = null; buildScenes.Clear(); }
+        internal static void Reset() { sceneLoaded = null; }
     }
 }
 

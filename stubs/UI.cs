@@ -18,14 +18,12 @@ namespace UnityEngine.UI
 {
     public class Text : Behaviour
     {
-        public string text = "";
-        public int fontSize = 14;
         public Color color = Color.white;
         public RectTransform rectTransform => GetComponent<RectTransform>() ?? gameObject.AddComponent<RectTransform>();
     }
 
     public class Slider : Behaviour
     {
-        public float value, minValue, maxValue = 1f;
+        public float value;
     }
 }
