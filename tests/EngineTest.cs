@@ -47,5 +47,17 @@ public abstract class EngineTest
         return Activate(cam);
     }
 
+    /// <summary>The story tutorial's five texts on parent, under the keys that the language files hold.</summary>
+    protected static HSTutorialLocalization StoryTutorialTexts(GameObject parent)
+    {
+        TMPro.TextMeshPro Text() => Add<TMPro.TextMeshPro>(MakeActive("Text", parent));
+        return Add<HSTutorialLocalization>(parent, h =>
+        {
+            (h.youText, h.foundText, h.firstText, h.tapText, h.openText) = (Text(), Text(), Text(), Text(), Text());
+            (h.youTextKey, h.foundTextKey, h.firstTextKey, h.tapTextKey, h.openTextKey) = ("HSTutorialYou", "HSTutorialFound", "HSTutorialFirst", "HSTutorialTap", "HSTutorialOpen");
+            h.foundRectangle = MakeActive("FoundRectangle", parent); h.foundBorderSR = Add<SpriteRenderer>(h.foundRectangle);
+        });
+    }
+
     protected static void Frames(int count) { for (int i = 0; i < count; i++) EngineHost.Step(); }
 }

@@ -239,14 +239,8 @@ public class HiddenStoryTests : EngineTest
         StoryBook();
         HSLocalizationBehaviour hsLoc = story.GetComponent<HSLocalizationBehaviour>();
         hsLoc.LoadNewlanguage("FR"); // as the language menu does on a choice
-        TMPro.TextMeshPro Text() => Add<TMPro.TextMeshPro>(MakeActive("Text", tutorial));
-        HSTutorialLocalization texts = Add<HSTutorialLocalization>(tutorial, h =>
-        {
-            (h.youText, h.foundText, h.firstText, h.tapText, h.openText) = (Text(), Text(), Text(), Text(), Text());
-            (h.youTextKey, h.foundTextKey, h.firstTextKey, h.tapTextKey, h.openTextKey) = ("HSTutorialYou", "HSTutorialFound", "HSTutorialFirst", "HSTutorialTap", "HSTutorialOpen");
-            h.foundRectangle = MakeActive("FoundRectangle", tutorial); h.foundBorderSR = Add<SpriteRenderer>(h.foundRectangle);
-            h.hsLocalizationBehaviour = hsLoc;
-        });
+        HSTutorialLocalization texts = StoryTutorialTexts(tutorial);
+        texts.hsLocalizationBehaviour = hsLoc;
         GameObject area = Make("LocalizationArea", menu.gameObject, new Vector3(0, 0, 5)); // the persistent menu's hold area, behind the pages
         Add<BoxCollider2D>(area, c => c.size = new Vector2(12, 20));
         Add<localizationArea>(area, a => { a.menuBehaviourScript = menu; a.hsScript = story; a.hsCamScript = pages; a.hsLocalizationBehaviourScript = hsLoc; a.colliderMask = MakeActive("LocColliderMask", menu.gameObject); a.newSceneLoaded = true; });

@@ -35,12 +35,7 @@ public class TranslationTests : EngineTest
             t.menuBehaviour = menu; t.languageMenu = lm;
         });
         GameObject hs = MakeActive("HSTutorial", root);
-        lm.hsTutorialLocalization = Add<HSTutorialLocalization>(hs, h =>
-        {
-            (h.youText, h.foundText, h.firstText, h.tapText, h.openText) = (Tmp(hs), Tmp(hs), Tmp(hs), Tmp(hs), Tmp(hs));
-            (h.youTextKey, h.foundTextKey, h.firstTextKey, h.tapTextKey, h.openTextKey) = ("HSTutorialYou", "HSTutorialFound", "HSTutorialFirst", "HSTutorialTap", "HSTutorialOpen");
-            h.foundRectangle = MakeActive("Found", hs); h.foundBorderSR = Add<SpriteRenderer>(h.foundRectangle);
-        });
+        lm.hsTutorialLocalization = StoryTutorialTexts(hs);
         lm.hsLocalizationBehaviour = Add<HSLocalizationBehaviour>(Make("HSLocalization", root));
         GameObject box = MakeActive("NewGameBox", root);
         lm.newGameBox = lm.quitGameBox = Add<NewGameBoxLocalization>(box, b => { b.languageMenu = lm; b.textScripts = new[] { Tmp(box) }; b.textKeys = new[] { "StartSound" }; });
