@@ -136,6 +136,7 @@ public class CircularObjectController : MonoBehaviour {
                     offsetSign = Mathf.Sign(CA.animationProgress - CA.anchors[CA.nearestIndex]);
 
                     if (fastSwipe) {
+                        nearestIndex = CA.nearestIndex;
                         CA.nearestIndex = (offsetSign > 0) ? nearestIndex + 1 : nearestIndex - 1;
 
                         if (offsetSign > 0) {
@@ -178,12 +179,12 @@ public class CircularObjectController : MonoBehaviour {
             CircularAnimation CA = linkedObjects[i].gameObject.GetComponent<CircularAnimation>();
 
             // Reversed entries move opposite to the drag.
-            if (reverseMove[i]) mouseOffset = -mouseOffset;
+            float offset = reverseMove[i] ? -mouseOffset : mouseOffset;
 
             // 50 units of offset equal one full cycle. Example: 25 units at dragSpeed 1 give 0.5.
             float currentAnimationProgress = animOnMouseDown
-                ? CA.animProgressOnMouseDown + mouseOffset * dragSpeed / 50f
-                : CA.anchors[CA.mouseDownIndex] + mouseOffset * dragSpeed / 50f;
+                ? CA.animProgressOnMouseDown + offset * dragSpeed / 50f
+                : CA.anchors[CA.mouseDownIndex] + offset * dragSpeed / 50f;
 
             // Progress wraps into 0..1: -0.3 becomes 0.7 and 1.2 becomes 0.2. Four-digit rounding
             // lets exact anchor comparisons match.

@@ -122,6 +122,43 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
+    public void AFlickPastAStopTurnsTheWheelOnToTheStopAfterIt()
+    {
+        LevelCamera(2);
+        CircularAnimation wheel = Wheel("Handle", 0f, 0.25f, 0.5f, 0.75f, 1f);
+        Activate(wheel.gameObject);
+        EngineHost.Step();
+
+        Turn(45, 93.6f); // a quick turn just past the first stop
+        Assert.Equal(0.26f, wheel.animationProgress);
+        EngineHost.Release();
+        EngineHost.Run(1f);
+
+        Assert.Equal(0.5f, wheel.animationProgress);
+    }
+
+    [Fact]
+    public void LinkedWheelsAfterAReversedOneStillTurnWithTheDrag()
+    {
+        LevelCamera(2);
+        CircularAnimation wheel = Wheel("Handle", 0f, 0.25f, 0.5f, 0.75f, 1f);
+        CircularAnimation reversed = Wheel("Reversed", 0f, 0.25f, 0.5f, 0.75f, 1f), linked = Wheel("Linked", 0f, 0.25f, 0.5f, 0.75f, 1f);
+        reversed.transform.position = new Vector3(6, 0, 0);
+        linked.transform.position = new Vector3(-6, 0, 0);
+        CircularObjectController handle = wheel.GetComponent<CircularObjectController>();
+        handle.linkedObjects.AddRange(new[] { reversed.gameObject, linked.gameObject });
+        handle.reverseMove.AddRange(new[] { true, false });
+        Activate(reversed.gameObject); Activate(linked.gameObject); Activate(wheel.gameObject);
+        EngineHost.Step();
+
+        Turn(45);
+
+        Assert.Equal(0.125f, wheel.animationProgress);
+        Assert.Equal(0.875f, reversed.animationProgress);
+        Assert.Equal(0.125f, linked.animationProgress);
+    }
+
+    [Fact]
     public void TurningABridgeWheelAQuarterSwapsTheItemsOfItsStacks()
     {
         LevelCamera(2);
