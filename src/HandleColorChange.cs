@@ -70,10 +70,10 @@ public class HandleColorChange : MonoBehaviour {
 
         colorDotAlpha = circularAnimation.betweenPoints ? 1 : 0;
         // dotsAC[0] serves as the reference for every dot. An entry stays null when its dot has no
-        // AlphaControl.
+        // AlphaControl, and is skipped.
         if (colorDotAlpha != dotsAC[0].relativeAlpha) {
             for (int i = 0; i < colorDots.Count; i++) {
-                fadeDot(dotsAC[i], colorDotAlpha, 0.2f);
+                if (dotsAC[i]) fadeDot(dotsAC[i], colorDotAlpha, 0.2f);
             }
         }
 
