@@ -193,7 +193,6 @@ if(finalPoint){
 
 
     foreach(GameObject visibleObject in finalParts){
-        visibleObject.GetComponentInChildren<AlphaControl>().renderAlpha =finallocalProgress;
 
 
 
