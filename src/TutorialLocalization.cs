@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using TMPro;
 using UnityEngine;
 using LeTai.Asset.TranslucentImage;
@@ -186,9 +187,9 @@ public class TutorialLocalization : MonoBehaviour
             int fontSizeIndexEnd = LTextSourceFile.text.IndexOf("*", descriptIndex);
             int characterSpacingIndexEnd = LTextSourceFile.text.IndexOf("*", fontSizeIndexEnd + 1);
 
-            fontSize = float.Parse(LTextSourceFile.text.Substring(descriptIndex + 1, fontSizeIndexEnd - descriptIndex - 1));
-            characterSpacing = float.Parse(LTextSourceFile.text.Substring(fontSizeIndexEnd + 1, characterSpacingIndexEnd - fontSizeIndexEnd-1));
-            lineSpacing = float.Parse(LTextSourceFile.text.Substring(characterSpacingIndexEnd + 1, traitIndexEnd - characterSpacingIndexEnd-1));
+            fontSize = float.Parse(LTextSourceFile.text.Substring(descriptIndex + 1, fontSizeIndexEnd - descriptIndex - 1), CultureInfo.InvariantCulture);
+            characterSpacing = float.Parse(LTextSourceFile.text.Substring(fontSizeIndexEnd + 1, characterSpacingIndexEnd - fontSizeIndexEnd-1), CultureInfo.InvariantCulture);
+            lineSpacing = float.Parse(LTextSourceFile.text.Substring(characterSpacingIndexEnd + 1, traitIndexEnd - characterSpacingIndexEnd-1), CultureInfo.InvariantCulture);
 
             text = LTextSourceFile.text.Substring(traitIndexEnd + 1, endIndex - traitIndexEnd - 1);
         }

@@ -1,4 +1,5 @@
 using LeTai.Asset.TranslucentImage;
+using System.Globalization;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -70,7 +71,7 @@ public class SpecialLevelTests : EngineTest
         Add<Animator>(text);
         Add<TextAnimation>(text, t => { t.amountOfFrames = 30; t.steps = 5; });
         Add<TutorialText>(text, t => t.level = "FirstBird");
-        Add<Animator>(back); Add<AudioSource>(back); Add<swipeObjectAnimation>(back);
+        Add<Animator>(back); Add<AudioSource>(back); Add<swipeObjectAnimation>(back, a => a.animationProgress = 0.5f); // its clip rests mid-way
         Add<BoxCollider2D>(line, c => c.size = new Vector2(20, 20));
         Switch(line, false);
         swipeProgressLine swipe = Add<swipeProgressLine>(line, l => { l.background = back; l.maxProgress = 5; l.dragSpeed = 10; l.mouseMaxOffset = 1; });
@@ -95,14 +96,21 @@ public class SpecialLevelTests : EngineTest
         TutorialLocalization hint = Add<TutorialLocalization>(hints, t => { t.startState = true; t.localizationText = Add<TextMeshPro>(MakeActive("Hint", hints)); t.background = endBack;
             t.endTextScripts = new[] { Add<TextMeshPro>(Make("End", hints)), Add<TextMeshPro>(Make("Tap", hints)) }; t.storyText = MakeActive("Story", hints); Add<TextMeshPro>(t.storyText); });
         Activate(hints);
-        EngineHost.Run(0.6f);
+        string de = (Resources.Load("Localization/DE/DE") as TextAsset).text;
+        EngineHost.RegisterResource("Localization/DE/DE", new TextAsset(de.Replace("*Tutorial[8*", "*Tutorial[8.5*")));
+        CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ","; // a device whose decimals take a comma
+        CultureInfo.CurrentCulture = comma;
+        try { EngineHost.Run(0.6f); } finally { CultureInfo.CurrentCulture = culture; }
         Assert.True(line.GetComponent<FadeAndColliderSwitch>().isActive);
         Assert.Equal("Wische, um zu bewegen", hint.localizationText.text);
+        Assert.Equal(8.5f, hint.localizationText.fontSize);
 
         EngineHost.Press(new Vector2(0, 960));
         EngineHost.Drag(new Vector2(216, 960)); // 1.125 world units: offset 0.1125, ten times faster
         Assert.Equal(1.125f, line.progress, 3);
         EngineHost.Step();
+        Assert.Equal(0.625f, line.background.GetComponent<swipeObjectAnimation>().animationProgress, 3); // 0.5 on, wrapped past the clip's end
         Assert.Equal(1.125f, text.GetComponent<TextAnimation>().progressCounter, 3);
         Assert.Equal(0.75f, hint.localizationText.color.a, 3);
         EngineHost.Drag(new Vector2(500, 960)); // past the half step to 3: the next line swaps in while faded out
@@ -176,6 +184,21 @@ public class SpecialLevelTests : EngineTest
         Assert.False(stacks[3].isActive);
         Assert.Equal(1, PlayerPrefs.GetInt("BirdCompleted"));
         Assert.False(crow.GetComponent<Animator>().enabled);
+    }
+
+    [Fact]
+    public void BirdLevelWithoutTheMenuBringsGreenAfterYellow()
+    {
+        FadeAndColliderSwitch yellow = Stack("Yellow", true, Line("YellowLine").gameObject), green = Stack("Green", false);
+        GameObject birds = Make("BirdsFull");
+        Add<Animator>(birds); Activate(birds);
+        GameObject cam = Level();
+        Add<BirdLevel>(cam, b => { b.birdsFullAnim = birds; b.yellowSwipeStack = yellow.gameObject; b.greenSwipeStack = green.gameObject; b.yellowline = yellow.fadeObjects[0]; });
+        swipeObjectAnimation[] parts = Parts(cam, 4);
+        EngineHost.Step();
+        Progress(parts, 1);
+        EngineHost.Run(0.55f);
+        Assert.True(green.isActive);
     }
 
     [Fact]
