@@ -112,8 +112,8 @@ public class swipeProgressLine : MonoBehaviour
 
             // ---------------------------------------
             backAnimProgress = backAnimStartProgress + (reverseMode ? -progress : progress) - (reverseMode ? -mouseDownProgress : mouseDownProgress);
-            if (backAnimProgress > 1f) backAnimStartProgress = 0f;
-            if (backAnimProgress < 0f) backAnimStartProgress = 1f;
+            if (backAnimProgress > 1f) backAnimStartProgress -= 1f;
+            if (backAnimProgress < 0f) backAnimStartProgress += 1f;
 
             if (background)
                 background.GetComponent<swipeObjectAnimation>().animationProgress = backAnimProgress;
