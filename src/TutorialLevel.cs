@@ -81,15 +81,14 @@ public class TutorialLevel : MonoBehaviour
 
             line.GetComponent<swipeProgressLine>().progress -= Time.deltaTime;
 
-            // Maps the rewinding line progress to the background animation; the start value flips
-            // between 0 and 1 whenever the result leaves the 0..1 range, so the animation keeps
-            // cycling.
+            // Maps the rewinding line progress to the background animation; the start value shifts
+            // by one whenever the result leaves the 0..1 range, so the animation keeps cycling.
             float backAnimProgress = backAnimStartProgress - (4 - line.GetComponent<swipeProgressLine>().progress);
 
-            if (backAnimProgress > 1) backAnimStartProgress = 0;
+            if (backAnimProgress > 1) backAnimStartProgress -= 1;
             if (backAnimProgress < 0) 
             {
-                backAnimStartProgress = 1;
+                backAnimStartProgress += 1;
             }
 
             line.GetComponent<swipeProgressLine>().background.GetComponent<swipeObjectAnimation>().animationProgress = backAnimProgress;
