@@ -84,7 +84,7 @@ public class BirdLevel : MonoBehaviour {
 
 		// The language tutorial shows once, and only when the language is not English.
 		locTutDisplayed = PlayerPrefs.GetInt("localizationTutorialDisplayed") == 1;
-		if (!locTutDisplayed && menuBehaviour.languageMenu.language != "EN") {
+		if (!locTutDisplayed && menuBehaviour && menuBehaviour.languageMenu.language != "EN") {
 			Camera.main.GetComponent<LocalizationBehaviour> ().enabled = false;
 			birdsWordHSScript.overText.GetComponent<Renderer> ().sortingLayerName = "Top";
 			// Raising the four word renderers by 125 on the Top layer keeps the bird word above
@@ -132,7 +132,7 @@ public class BirdLevel : MonoBehaviour {
 				if (yellowline.GetComponent<AlphaControl>().renderAlpha == 0) {
 					
 					// Waiting for locTutBox Show Animation Ending
-					if (!locTutDisplayed && menuBehaviour.languageMenu.language != "EN") {
+					if (!locTutDisplayed && menuBehaviour && menuBehaviour.languageMenu.language != "EN") {
 						// A box away from x = 0 is moved to the opposite side of its start and
 						// faded in; the rest is done after it has been dismissed and faded out
 						// fully.
@@ -162,7 +162,7 @@ public class BirdLevel : MonoBehaviour {
 					}
 
 					greenSwipeStack.GetComponent<FadeAndColliderSwitch>().isActive = true;
-					menuBehaviour.localizationAreaScript.gameObject.GetComponent<Collider2D> ().enabled = true;
+					if (menuBehaviour) menuBehaviour.localizationAreaScript.gameObject.GetComponent<Collider2D> ().enabled = true;
 				}
 			}
 			if(globalLevelProgress == 2f){

@@ -27,10 +27,9 @@ public class TitlesEndLoadLevelButton : MonoBehaviour
 
     void OnMouseUp()
     {
-        // With sound disabled, this return also skips the analytics event below.
-        if (PlayerPrefs.GetInt("SoundEnabled") != 1)
-            return;
-        if (globalMusicScript)
+        // Start muted the music only with sound enabled, so only then is it unmuted; the analytics
+        // event below is sent either way.
+        if (PlayerPrefs.GetInt("SoundEnabled") == 1 && globalMusicScript)
             globalMusicScript.Mute(false, 0.003f, 3.5f);
         
         string eventName = "endReached";
