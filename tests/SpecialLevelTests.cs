@@ -110,7 +110,7 @@ public class SpecialLevelTests : EngineTest
         EngineHost.Drag(new Vector2(216, 960)); // 1.125 world units: offset 0.1125, ten times faster
         Assert.Equal(1.125f, line.progress, 3);
         EngineHost.Step();
-        Assert.Equal(0.625f, line.background.GetComponent<swipeObjectAnimation>().animationProgress, 3); // 0.5 on, wrapped past the clip's end
+        Assert.Equal(0.625f, line.background.GetComponent<swipeObjectAnimation>().animationProgress, 3); // 0.5 + 1.125 wrapped once past the end: no jump while the finger rests
         Assert.Equal(1.125f, text.GetComponent<TextAnimation>().progressCounter, 3);
         Assert.Equal(0.75f, hint.localizationText.color.a, 3);
         EngineHost.Drag(new Vector2(500, 960)); // past the half step to 3: the next line swaps in while faded out
