@@ -227,10 +227,10 @@ public class TutorialLocalization : MonoBehaviour
             localizationText.color = color;
 
             // Crossing the half step swaps in the next line while the text is invisible. The index
-            // is the rounded progress minus 1, so at 2.6 it picks line 2.
+            // is the rounded progress, so at 2.6 it picks line 3.
             if (prevBeforeMidle != beforeMidle)
             {
-                localizationText.text = localizationLines[Mathf.RoundToInt(levelMainProgressScript.levelProgress) - 1];
+                localizationText.text = localizationLines[Mathf.RoundToInt(levelMainProgressScript.levelProgress)];
             }
         }
 

@@ -114,7 +114,7 @@ public class SpecialLevelTests : EngineTest
         Assert.Equal(1.125f, text.GetComponent<TextAnimation>().progressCounter, 3);
         Assert.Equal(0.75f, hint.localizationText.color.a, 3);
         EngineHost.Drag(new Vector2(500, 960)); // past the half step to 3: the next line swaps in while faded out
-        Assert.Equal("Gut gemacht", hint.localizationText.text);
+        Assert.Equal("Fast geschafft", hint.localizationText.text); // the line of step 3, as Start and a hold pick it
         EngineHost.Drag(new Vector2(1080, 960));
         EngineHost.Release();
         Assert.Equal(5f, line.progress);
