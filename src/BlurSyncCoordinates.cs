@@ -20,9 +20,8 @@ public class BlurSyncCoordinates : MonoBehaviour {
 		screenHeight = Screen.height;
 		screenWidth = Screen.width;
 
-		// The position is passed through TransformPoint once more, so it is transformed a second
-		// time rather than read as is.
-		Vector3 panCoords = transform.TransformPoint (transform.position);
+		// The world position is read as is.
+		Vector3 panCoords = transform.position;
 
 		panelX = panCoords.x;
 		panelY = panCoords.y;

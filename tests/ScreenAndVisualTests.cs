@@ -132,6 +132,7 @@ public class ScreenAndVisualTests : EngineTest
         Assert.Equal(("Top", 4), (textR.sortingLayerName, textR.sortingOrder));
         Assert.Equal(3f, blurR.material.GetFloat("_PanelWidth"));
         Assert.Equal(1920f, blurR.material.GetFloat("_ScreenHeight"));
+        Assert.Equal((1f, 2f), (blurR.material.GetFloat("_PanelX"), blurR.material.GetFloat("_PanelY")));
     }
 
     [Fact]
