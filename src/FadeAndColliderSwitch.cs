@@ -62,8 +62,6 @@ public class FadeAndColliderSwitch : MonoBehaviour {
 		if(relativeAlpha) {
 			for(int i = 0; i < fadeObjects.Count; i ++) {
 				if(fadeObjects[i]) {
-					// Max alphas are added only for non-null objects, yet they are read by the
-					// fadeObjects index, so a null entry in the list shifts later indexes.
 					if(fadeObjects[i].GetComponent<AlphaControl>()) fadeObjectsMaxAlphas.Add(fadeObjects[i].GetComponent<AlphaControl>().maxAlpha);
 					else if(fadeObjects[i].GetComponent<SpriteRenderer>()) fadeObjectsMaxAlphas.Add(fadeObjects[i].GetComponent<SpriteRenderer>().color.a);
 					else if(fadeObjects[i].GetComponent<TextMesh>()) {
@@ -71,10 +69,13 @@ public class FadeAndColliderSwitch : MonoBehaviour {
 						else fadeObjectsMaxAlphas.Add(fadeObjects[i].GetComponent<MeshRenderer>().material.color.a);
 					}
 					else if(fadeObjects[i].GetComponent<Renderer>()) fadeObjectsMaxAlphas.Add(fadeObjects[i].GetComponent<Renderer>().material.color.a);
-					// With relativeAlpha, each target is the object's own starting alpha scaled,
-					// e.g. 0.8 × maxAlpha 0.5 = 0.4.
-					newRelativeAlpha.Add(isActive ? fadeObjectsMaxAlphas[i] * maxAlpha : fadeObjectsMaxAlphas[i] * minAlpha);
 				}
+				// Max alphas are read by the fadeObjects index, so a null entry or one with nothing
+				// to fade keeps its place with 0.
+				if(fadeObjectsMaxAlphas.Count == i) fadeObjectsMaxAlphas.Add(0f);
+				// With relativeAlpha, each target is the object's own starting alpha scaled,
+				// e.g. 0.8 × maxAlpha 0.5 = 0.4.
+				newRelativeAlpha.Add(isActive ? fadeObjectsMaxAlphas[i] * maxAlpha : fadeObjectsMaxAlphas[i] * minAlpha);
 			}
 		}
 		
@@ -212,8 +213,9 @@ public class FadeAndColliderSwitch : MonoBehaviour {
 		if(!fading) return;
 
 		// INDIVIDUAL OBJECTS
+		fading = blink; // without blink, fading stays on only while some object is short of its target
 		for(int i = 0; i < fadeObjects.Count; i ++) {
-			if(fadeObjects[i]) {
+			if(fadeObjects[i] && fadeObjectsTypes[i] != null) {
 				if(fadeObjectsTypes[i] == "AC") {
 					color.a = acRenderAlpha ? alphaControls[i].renderAlpha : alphaControls[i].relativeAlpha;
 				} else if(fadeObjectsTypes[i] == "SR") {
@@ -260,7 +262,7 @@ public class FadeAndColliderSwitch : MonoBehaviour {
 					} else {
 						newAlpha = newAlpha == minAlpha ? maxAlpha : minAlpha;
 					}
-				} else fading = false;
+				}
 			}
 		}
 

@@ -83,6 +83,14 @@ public class ScreenAndVisualTests : EngineTest
             f.fadeObjects.Add(board); f.objectColliders.Add(boardCollider);
         });
         Activate(board);
+        GameObject bright = Make("Bright"), dim = Make("Dim");
+        SpriteRenderer brightSR = Add<SpriteRenderer>(bright), dimSR = Add<SpriteRenderer>(dim, s => s.color = new Color(1, 1, 1, 0.5f));
+        FadeAndColliderSwitch relative = On<FadeAndColliderSwitch>("Relative", Vector3.zero, f =>
+        {
+            f.isActive = false; f.relativeAlpha = true; f.useSpriteRenderer = true;
+            f.fadeObjects.AddRange(new[] { null, bright, Make("Empty"), dim }); // the dim one arrives first
+        });
+        Activate(bright); Activate(dim);
         GameObject acObject = Make("AC");
         SpriteRenderer acSR = Add<SpriteRenderer>(acObject);
         AlphaControl ac = Add<AlphaControl>(acObject, a => { a.renderAlpha = 0.5f; a.relativeAlpha = 0.5f; a.sortingLayer = "Top"; a.sortingOrder = 3; });
@@ -114,6 +122,7 @@ public class ScreenAndVisualTests : EngineTest
         Assert.Equal(1f, blinkR.material.color.a);
 
         fader.isActive = true;
+        relative.isActive = true;
         onOff.isActive = false;
         playback.playPart(0f, 1f, false, false, 0f, "Spin");
         ac.relativeAlpha = 1f;
@@ -121,6 +130,7 @@ public class ScreenAndVisualTests : EngineTest
 
         Assert.Equal(0.8f, boardSR.color.a);
         Assert.True(boardCollider.enabled);
+        Assert.Equal((1f, 0.5f, false), (brightSR.color.a, dimSR.color.a, relative.fading));
         Assert.Equal(0.5f, acSR.color.a);
         Assert.Equal(0f, blinkR.material.color.a);
         Assert.True(animator.IsPlaying("Spin"));
