@@ -31,7 +31,7 @@ public class TextController : MonoBehaviour
     
     /// <summary>
     /// All parts start hidden at x = 0, and currOrder -1 means none is shown. prevProgressCounter
-    /// starts at 0, so a starting progressCounter above 0 reveals one part on the first Update.
+    /// starts at 0, so a starting progressCounter above 0 reveals that many parts on the first Update.
     /// </summary>
     void Start () {
         currOrder = -1;
@@ -50,13 +50,13 @@ public class TextController : MonoBehaviour
     void Update () {
         progressCounter = (int)slider.value;
         
-        // Only one part is added or removed per frame, however far the slider jumped.
-        if (progressCounter - prevProgressCounter > 0)
+        // One part is added or removed for each whole step the slider moved.
+        for (var step = progressCounter - prevProgressCounter; step > 0; step--)
         {
             changeText(true);
         }
         
-        if (progressCounter - prevProgressCounter < 0)
+        for (var step = progressCounter - prevProgressCounter; step < 0; step++)
         {
             changeText(false);
         }

@@ -220,5 +220,11 @@ public class ScreenAndVisualTests : EngineTest
         slider.value = 1; EngineHost.Step();
         Assert.Equal(0f, b.color.a);
         Assert.Equal(-width / 2, a.transform.position.x, 4);
+        slider.value = 0; EngineHost.Step();
+        slider.value = 2; EngineHost.Step(); // a track click two steps on shows both
+        Assert.Equal(1f, b.color.a);
+        Assert.Equal(-width, a.transform.position.x, 4);
+        slider.value = 0; EngineHost.Step();
+        Assert.Equal(0f, a.color.a);
     }
 }
