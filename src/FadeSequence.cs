@@ -31,9 +31,11 @@ public class FadeSequence : MonoBehaviour {
 	public float currentAlpha;
 
 	private void Awake () {
-		// Setting isActivePrev in Awake means only a later change of isActive starts a fade;
+		// Setting isActivePrev and newAlpha in Awake means only a later change of isActive starts a
+		// fade; without sequence the first Update brings the objects to the alpha of isActive, and
 		// setObjectsColor sets the initial alpha.
 		isActivePrev = isActive;
+		newAlpha = isActive ? maxAlpha : minAlpha;
 	}
 
 
@@ -90,13 +92,13 @@ public class FadeSequence : MonoBehaviour {
 			} else { // if all the fadeObjects are added to SR, stop timer
 				startTimer = false;
 			}
-		} else if(!sequence && currentIndex < fadeObjects.Count - 1) {	// not to do the loop every Update
+		} else if(!sequence && currentIndex < fadeObjects.Count) {	// not to do the loop every Update
 			// empty and reference all at the same time if not sequence
 			currentObjectsSR = new List<SpriteRenderer>();
 			for(int i = 0; i < fadeObjects.Count; i ++) {
 				if(currentObjectsSR.Count != fadeObjects.Count) currentObjectsSR.Add(fadeObjects[i].GetComponent<SpriteRenderer>());
 			}
-			currentIndex = fadeObjects.Count - 1; // it also serves to stop the repeated if use
+			currentIndex = fadeObjects.Count; // it also serves to stop the repeated if use
 		}
 
 		// V2 = runtime referenced and emptied list type

@@ -157,8 +157,9 @@ public class MapCameraController : MonoBehaviour {
 			}
 		}else{
 			// After a fast swipe, isFastSwipe stays true until the next release, so the swipe
-			// target is not overwritten by the nearest stop while gliding.
-			if(!isFastSwipe){
+			// target is not overwritten by the nearest stop while gliding; without snapping no
+			// stop is looked up.
+			if(!isFastSwipe && snapToPoints){
 			nearestPoint = points[getNearestPointIndex(camPos.y)];
 			if(moveToPointOnStart)
 			nearestPoint = moveTo;

@@ -108,6 +108,26 @@ public class MapTests : EngineTest
     }
 
     [Fact]
+    public void PathFadesFollowTheirStateAndTheMapDragsWithoutStops()
+    {
+        Add<MapCameraController>(MainCamera()); // snapping off, no stops
+        GameObject path = Make("Path"), dot1 = Make("Dot1", path), dot2 = Make("Dot2", path);
+        SpriteRenderer sr1 = Add<SpriteRenderer>(dot1), sr2 = Add<SpriteRenderer>(dot2);
+        FadeSequence fader = Add<FadeSequence>(path, f => { f.fadeObjects.Add(dot1); f.fadeObjects.Add(dot2); f.reverse = true; f.speed = 0; });
+        Activate(dot1); Activate(dot2); Activate(path);
+        Frames(2);
+        Assert.Equal((1f, 1f), (sr1.color.a, sr2.color.a)); // active from the start: they stay
+        fader.isActive = false;
+        Frames(2);
+        Assert.Equal((0f, 0f), (sr1.color.a, sr2.color.a));
+
+        EngineHost.Press(new Vector2(540, 400));
+        EngineHost.Drag(new Vector2(540, 100));
+        EngineHost.Release();
+        Assert.Equal(1.5625f, Camera.main.transform.position.y, 0.001f);
+    }
+
+    [Fact]
     public void BonusPortalSavesTheReturnPointAndTheWayOutLoadsIt()
     {
         EngineHost.RegisterScene("ParkMap", () =>
