@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using TMPro;
 
@@ -50,18 +51,18 @@ public class HSTutorialLocalization : MonoBehaviour {
         // Every key line needs a trailing newline; if a key is absent, IndexOf returns -1 and the
         // substrings below throw.
         int keyEndIndex = LTextSourceFile.text.IndexOf("\n", keyStartIndex);
-        // This search is not bounded to the key's own line, so a later line's "[" can be picked up
-        // for a key that has no parameters.
+        // A "[" counts only on the key's own line, so a later line's block is not picked up for a
+        // key that has no parameters.
         int nextKeyParamsStartIndex = LTextSourceFile.text.IndexOf("[", keyStartIndex + key.Length);
-        if (nextKeyParamsStartIndex != -1) {
+        if (nextKeyParamsStartIndex != -1 && nextKeyParamsStartIndex < keyEndIndex) {
             int nextKeyParamsEndIndex = LTextSourceFile.text.IndexOf("]", nextKeyParamsStartIndex);
             int positionalParamArrow1Index = LTextSourceFile.text.IndexOf("*", nextKeyParamsStartIndex);
             int positionalParamArrow2Index = LTextSourceFile.text.IndexOf("*", positionalParamArrow1Index + 1);
 
-            // float.Parse uses the current culture, so a comma-decimal locale can misread "1.5".
-            float paramFontSize = float.Parse(LTextSourceFile.text.Substring(nextKeyParamsStartIndex + 1, positionalParamArrow1Index - nextKeyParamsStartIndex - 1));
-            float paramCharSpacing = float.Parse(LTextSourceFile.text.Substring(positionalParamArrow1Index + 1, positionalParamArrow2Index - positionalParamArrow1Index - 1));
-            float paramLineSpacing = float.Parse(LTextSourceFile.text.Substring(positionalParamArrow2Index + 1, nextKeyParamsEndIndex - positionalParamArrow2Index - 1));
+            // The files use dot decimals whatever the device's locale, so the numbers parse invariantly.
+            float paramFontSize = float.Parse(LTextSourceFile.text.Substring(nextKeyParamsStartIndex + 1, positionalParamArrow1Index - nextKeyParamsStartIndex - 1), CultureInfo.InvariantCulture);
+            float paramCharSpacing = float.Parse(LTextSourceFile.text.Substring(positionalParamArrow1Index + 1, positionalParamArrow2Index - positionalParamArrow1Index - 1), CultureInfo.InvariantCulture);
+            float paramLineSpacing = float.Parse(LTextSourceFile.text.Substring(positionalParamArrow2Index + 1, nextKeyParamsEndIndex - positionalParamArrow2Index - 1), CultureInfo.InvariantCulture);
 
             tmProText.fontSize = paramFontSize;
             tmProText.characterSpacing = paramCharSpacing;
