@@ -112,8 +112,8 @@ public class HiddenStoryLevelWord : MonoBehaviour {
 
       if (mainText) {
         hsParts.Add (mainText);
+        SetLayer (mainText, sortingLayer, sortingOrder + 1);
       }
-      SetLayer (mainText, sortingLayer, sortingOrder + 1);
       
       if (overRect) {
         hsParts.Add (overRect);
