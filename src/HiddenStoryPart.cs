@@ -90,7 +90,7 @@ public class HiddenStoryPart : MonoBehaviour {
 
       // A word found this session is revealed only once the reference is fully opaque, then
       // treated as found on start.
-      if (isFound && visibilityReference.GetComponent<SpriteRenderer> ().color.a == 1) {
+      if (isFound && (visibilityReference.GetComponent<SpriteRenderer> () ? visibilityReference.GetComponent<SpriteRenderer> ().color.a : visibilityReference.GetComponent<Renderer> ().material.color.a) == 1) {
         localFader.isActive = true;
         foundOnStart = true;
       }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -183,7 +184,14 @@ public class HiddenStoryTests : EngineTest
         Add<Animator>(story.backCircle);
         GameObject tree = Make("Tree", MakeActive("Page1", MakeActive("Parts", s)));
         Add<FadeAndColliderSwitch>(tree); Add<HiddenStoryPart>(tree, h => h.visibilityReference = Sprite("VisRef", s).gameObject);
-        Activate(tree); Activate(s);
+        Found("Sun"); // a part found earlier, whose visibility reference is a plain renderer
+        GameObject sun = Make("Sun", tree.transform.parent.gameObject);
+        Add<FadeAndColliderSwitch>(sun); Add<HiddenStoryPart>(sun, h => h.visibilityReference = Add<MeshRenderer>(MakeActive("MeshRef", s)).gameObject);
+        GameObject birdPart = Make("Bird", s); // a story part with no main text
+        Add<FadeAndColliderSwitch>(birdPart);
+        SpriteRenderer birdRect = Sprite("Rect", birdPart);
+        Add<HiddenStoryLevelWord>(birdPart, h => { h.isHSPart = true; h.hiddenStoryWordName = "Bird"; h.alphaRef = Sprite("PartRef", s).gameObject; h.overRect = birdRect.gameObject; });
+        Activate(tree); Activate(sun); Activate(birdPart); Activate(s);
         GameObject icon = MakeActive("Icon", null, new Vector3(3, 5, 0)), mask = MakeActive("Mask", null);
         WordPickupLine pickup = Add<WordPickupLine>(Make("Pickup"), w => { w.icon = icon; w.mask = mask; w.line = Sprite("Line", w.gameObject).gameObject; });
         Activate(pickup.gameObject);
@@ -199,6 +207,8 @@ public class HiddenStoryTests : EngineTest
         Activate(treeWord);
         EngineHost.Step();
         Assert.False(mapRect.activeSelf);
+        Assert.True(sun.GetComponent<FadeAndColliderSwitch>().isActive);
+        Assert.Equal(52, birdRect.sortingOrder);
 
         EngineHost.Tap(word);
         Assert.Equal(1, PlayerPrefs.GetInt("BirdFoundState"));
@@ -267,5 +277,14 @@ public class HiddenStoryTests : EngineTest
         EngineHost.Release();
         EngineHost.Run(0.5f);
         Assert.Equal(0f, shown.color.a);
+
+        // A key line without a block before one with a block, on a device whose decimal separator is a comma.
+        EngineHost.RegisterResource("Localization/EN/EN", new TextAsset("*HSTutorialYou You have\n*HSTutorialFound[6*0*2.4] found\n*HSTutorialFirst your first word\n*HSTutorialTap Tap\n*HSTutorialOpen to open the story\n"));
+        CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ","; comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try { texts.LoadLocalization("EN"); } finally { CultureInfo.CurrentCulture = culture; }
+        Assert.Equal("You have", texts.youText.text);
+        Assert.Equal(2.4f, texts.foundRectangle.transform.localScale.x);
     }
 }
