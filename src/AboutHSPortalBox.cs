@@ -55,7 +55,9 @@ public class AboutHSPortalBox : MonoBehaviour
             animator.enabled = thisFACS.isActive;
             // Restores the map camera and localization that showBox turned off on a map scene.
             if ( onMap ) {
-                FindObjectOfType<InfoAfterEnd>().hsPortalInfoShown = true;
+                if ( FindObjectOfType<InfoAfterEnd>() ) {
+                    FindObjectOfType<InfoAfterEnd>().hsPortalInfoShown = true;
+                }
                 if ( Camera.main.GetComponent<MapCameraController>() ) {
                     Camera.main.GetComponent<MapCameraController>().enabled = true;
                 }
