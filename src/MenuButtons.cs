@@ -156,9 +156,8 @@ public class MenuButtons : MonoBehaviour // Custom button script from whom menu 
                     hiddenStoryScript.hsCameraController.InstantMove(PlayerPrefs.GetString("currentMap") == "ParkMap" ? 1 : 7);
                 }
 
-                // This call reads levelComplitedIndication without the null check used above, so
-                // the camera must have that component here.
-                AnalyticsEvent.LevelQuit(SceneManager.GetActiveScene().name, new Dictionary<string, object> { { "time", Mathf.RoundToInt(Camera.main.GetComponent<levelComplitedIndication>().levelTimer) } });
+                // As for mapStartPoint, a camera without levelComplitedIndication reports time 0.
+                AnalyticsEvent.LevelQuit(SceneManager.GetActiveScene().name, new Dictionary<string, object> { { "time", Camera.main.GetComponent<levelComplitedIndication>() ? Mathf.RoundToInt(Camera.main.GetComponent<levelComplitedIndication>().levelTimer) : 0 } });
                 #endregion
 
                 hiddenStoryScript.hiddenStoryCloseButton.GetComponent<HiddenStoryBackButton>().RefreshUnreadCounterAndSave(); // Switch HS back from parts' page level (drawn on new level overlay) to page level (drawn on real levels).
@@ -231,7 +230,7 @@ public class MenuButtons : MonoBehaviour // Custom button script from whom menu 
                 AnalyticsEvent.Custom("restartLevel", new Dictionary<string, object>
                 {
                     { "levelName", SceneManager.GetActiveScene().name },
-                    { "levelTime", Mathf.RoundToInt(Camera.main.GetComponent<levelComplitedIndication>().levelTimer) }
+                    { "levelTime", Camera.main.GetComponent<levelComplitedIndication>() ? Mathf.RoundToInt(Camera.main.GetComponent<levelComplitedIndication>().levelTimer) : 0 }
                 });
 
                 loadScane = true;

@@ -170,6 +170,22 @@ public class MenuAndSettingsTests : EngineTest
         Assert.False(PlayerPrefs.HasKey("HandCompleted"));
         Assert.Equal(1, PlayerPrefs.GetInt("SoundEnabled"));
         Assert.Equal("title", menu.sceneType);
+
+        // Restart and back to the map in a level whose camera keeps no level timer.
+        EngineHost.RegisterScene("Level2", () => MainCamera());
+        SceneManager.LoadScene("Level2");
+        GameObject back = Make("Back", mc);
+        Add<HiddenStoryBackButton>(back, h => { h.hiddenStory = asleep; h.hsVisibilityRef = Add<AlphaControl>(asleep).gameObject; });
+        story.hiddenStoryCloseButton = Activate(back);
+        GameObject toMap = Item(Button("Map", menu.menuContainer, new Vector3(17, 1.5f, 0)), MenuButtons.ButtonType.Map);
+        EngineHost.Run(0.6f);
+        EngineHost.Tap(menu.openButton);
+        EngineHost.Tap(restart);
+        EngineHost.Run(0.6f);
+        EngineHost.Tap(menu.openButton);
+        EngineHost.Tap(toMap);
+        EngineHost.Run(0.6f);
+        Assert.Equal("ParkMap", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
@@ -329,6 +345,31 @@ public class MenuAndSettingsTests : EngineTest
         Assert.False(circle.escDisabled);
         Assert.False(exitBox.muted);
         Assert.Equal(1, PlayerPrefs.GetInt("ExpertModeInfoShown"));
+    }
+
+    [Fact]
+    public void ThePortalInfoBoxOnAMapGivesTheMapBackWhenItsCloseButtonClosesIt()
+    {
+        MenuBehaviour menu = Menu();
+        EngineHost.RegisterScene("ParkMap", () => MainCamera());
+        EngineHost.StartScene("ParkMap");
+        ExitGameBox exitBox = Add<ExitGameBox>(Make("ExitBox"));
+        GameObject box = Make("PortalInfo"), shade = Activate(Make("Shade", box)), close = Activate(Button("Close", box, new Vector3(0, 0, -1)));
+        Add<SpriteRenderer>(shade); Add<Animator>(box);
+        boxCloseButton closeScript = Add<boxCloseButton>(close);
+        Add<FadeAndColliderSwitch>(box, f => { f.isActive = false; f.fadeObjects.Add(shade); f.objectColliders.Add(close.GetComponent<Collider2D>()); });
+        AboutHSPortalBox info = Add<AboutHSPortalBox>(box, a => { a.closeButton = closeScript; a.exitGameBox = exitBox; a.localizationAreaScript = menu.localizationAreaScript; });
+        Activate(box);
+        EngineHost.Step();
+
+        info.showBox(); // this map has no InfoAfterEnd
+        EngineHost.Run(1f);
+        Assert.True(menu.localizationAreaScript.disableLocalizationScript);
+        EngineHost.Tap(close);
+        EngineHost.Run(1f);
+        Assert.False(menu.localizationAreaScript.disableLocalizationScript);
+        Assert.False(exitBox.muted);
+        Assert.Equal(1, PlayerPrefs.GetInt("HSPortalInfoShown"));
     }
 
     [Fact]
