@@ -37,9 +37,9 @@ public class HSLocalizationBehaviour : MonoBehaviour
 
     void Update ()
     {
-        // State is passed on only while the hidden story is open and a non-English language is
-        // loaded, because English has no parts.
-        if (hiddenStoryBehaviourScript.isOpen && language != "EN")
+        // State is passed on only while a non-English language is loaded, because English has no
+        // parts; hsIsOpen follows the story, so the parts stay still once it is closed.
+        if (language != "EN")
         {
             for (int i = 0; i < hsLocalizationPartsScripts.Length; i++)
             {
