@@ -108,6 +108,7 @@ public class HSPortalParts : MonoBehaviour {
                     } else {
                         clipName = (hsCameraController.hsBehaviourScript.pagesCompleted) + rotationClipSuffix;
                         playbackController.playPart(0f, 1f, false, true, 0f, clipName);
+                        partsCollider = true;
                         playCompleteAnim = false;
                     }
                 }
@@ -125,7 +126,7 @@ public class HSPortalParts : MonoBehaviour {
     public void pageCompleted() {
         // With no completed pages nothing plays; pagesNewCompletionsIndex must not be empty here.
         if (hsCameraController.hsBehaviourScript.pagesCompleted == 0) return;
-        GetComponent<Collider2D>().enabled = false;
+        GetComponent<Collider2D>().enabled = partsCollider = false;
         blinkCircleAC.renderColor = hsPortalLines.lines[pagesNewCompletionsIndex[0]].GetComponentInChildren<SpriteRenderer>().color;
         hsPortalLines.playOneLine(pagesNewCompletionsIndex[0]);
         animStageCount = 1;
