@@ -60,9 +60,8 @@ public class swipeObjectAnimation : MonoBehaviour
 		// chosen through Play.
 		animator.speed = 0;
 
-		// A null clipName falls back to state hash 0 on layer 0. An empty string is not null, so
-		// it still takes the named branch.
-		if (clipName != null)
+		// A null or empty clipName (a blank inspector field) falls back to state hash 0 on layer 0.
+		if (!string.IsNullOrEmpty(clipName))
 		{
 			animator.Play(clipName, 0, animationProgress);
 		}
@@ -127,7 +126,7 @@ public class swipeObjectAnimation : MonoBehaviour
 
         if (oneFramePlayback)
         {
-            if (clipName != null)
+            if (!string.IsNullOrEmpty(clipName))
                 animator.Play(clipName, 0, animationProgress);
             else
                 animator.Play(0, 0, animationProgress);
@@ -168,7 +167,7 @@ public class swipeObjectAnimation : MonoBehaviour
                     HapticTrigger(1);
             }
             //--------------------------------------------------------------
-            if (clipName != null)
+            if (!string.IsNullOrEmpty(clipName))
                 animator.Play(clipName, 0, animationProgress);
             else
                 animator.Play(0, 0, animationProgress);
