@@ -150,6 +150,7 @@ public class SwipeStackNewBehaviour : MonoBehaviour {
 		for (int i = 0; i < linkedObjects.Count; i++) {
 			cos = linkedObjects [i].GetComponent<SwipeStackNewBehaviour> ();
 			cos.currObjectAnimOnMouseDown = !cos.currentChildScript.oneFramePlayback;
+			cos.fastSwipe = false;
 			for (int k = 0; k < items.Count; k++) {
 				swipeObjectAnimation sOASubBehaviour = items[k].GetComponent<swipeObjectAnimation> ();
 				sOASubBehaviour.mouseDownAnimProgress = sOASubBehaviour.animationProgress;
@@ -341,8 +342,9 @@ public class SwipeStackNewBehaviour : MonoBehaviour {
 		if (animateBackground && backgroundObject)
 			backgroundObject.GetComponent<swipeObjectAnimation> ().animationProgress = backgroundProgress;
 		
-		// Steps are held back during a fast swipe, so the frame can overshoot until release.
-		// Resetting mTotalRotation restarts the offset from the new startFrame.
+		// Steps are held back while fastSwipe is set; OnMouseDown clears it, so a flick of an
+		// earlier gesture holds back no step. Resetting mTotalRotation restarts the offset from
+		// the new startFrame.
 		if (frameIndex > amountOfFrames && !fastSwipe ) {
 			startFrame = 0;
 			mTotalRotation = 0f;
