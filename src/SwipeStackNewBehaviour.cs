@@ -228,7 +228,10 @@ public class SwipeStackNewBehaviour : MonoBehaviour {
 					delCounter++;
 					delAfterStep = false;
 					items.RemoveAt (currentItemIndex);
-					currentItemIndex--;
+					if (currentItemIndex == 0)
+						currentItemIndex = items.Count - 1;
+					else
+						currentItemIndex--;
 				}
 				if (stepsCounter == 0) {
 					currentItemIndex = (currentItemIndex + 1) % items.Count;
