@@ -168,8 +168,9 @@ public class SwipeStack : MonoBehaviour
 
             cos.startFrame = Mathf.RoundToInt(cos.currentChildScript.animationProgress * cos.amountOfFrames);
 
-            // Uses this stack's background for every linked stack's base.
-            cos.mouseDownBackAnimProgress = backgroundObject.GetComponent<swipeObjectAnimation>().animationProgress;
+            // Each linked stack takes its own background, if it has one, as its base.
+            if (cos.backgroundObject)
+                cos.mouseDownBackAnimProgress = cos.backgroundObject.GetComponent<swipeObjectAnimation>().animationProgress;
         }
     }
 
