@@ -385,13 +385,9 @@ public class SwipeStack : MonoBehaviour
         {
             cos = linkedObjects[i].GetComponent<SwipeStack>();
 
-            if (reverseMove[i])
-            {
-                // Only the linked stacks flagged in reverseMove get the inverted offset. The
-                // others keep their old value of the field, and this stack's own value is not
-                // reset.
-                cos.mouseOffset = -mouseOffset;
-            }
+            // The linked stacks flagged in reverseMove get the inverted offset, the others this
+            // stack's offset.
+            cos.mouseOffset = reverseMove[i] ? -mouseOffset : mouseOffset;
 
             cos.frameIndex = cos.startFrame + Mathf.RoundToInt(cos.mouseOffset * cos.dragSpeed);
 
