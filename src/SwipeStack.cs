@@ -391,8 +391,9 @@ public class SwipeStack : MonoBehaviour
 
             cos.frameIndex = cos.startFrame + Mathf.RoundToInt(cos.mouseOffset * cos.dragSpeed);
 
-            // For example, base 0.5 plus an offset of 40 at dragSpeed 1 over 160 gives 0.75.
-            cos.currentChildScript.animOffset = roundFloat(currentChildScript.mouseDownAnimProgress + cos.mouseOffset * cos.dragSpeed / oldMouseMultiplier, 4);
+            // Each stack scrubs from its own item's base. For example, base 0.5 plus an offset of
+            // 40 at dragSpeed 1 over 160 gives 0.75.
+            cos.currentChildScript.animOffset = roundFloat(cos.currentChildScript.mouseDownAnimProgress + cos.mouseOffset * cos.dragSpeed / oldMouseMultiplier, 4);
 
             cos.newSwipeObject();
         }
