@@ -204,6 +204,7 @@ public class SwipeStack : MonoBehaviour
         {
             cos = linkedObjects[i].GetComponent<SwipeStack>();
             cos.fastSwipe = fastSwipe;
+            cos.fastSwipeOnAnim = fastSwipeOnAnim;
             cos.stepsCounter = stepsCounter;
             cos.finishSwipe();
         }
