@@ -236,6 +236,7 @@ public class SwipeStackBehaviour : MonoBehaviour {
 
 		for (int i = 0; i < linkedObjects.Count; i++) {
 			cos = linkedObjects [i].GetComponent<SwipeStackBehaviour> ();
+			cos.mousePos = mousePos;
 			float objectOffset = reverseMove [i] ? -frameOffset : frameOffset;
 			// For example, 40 + round(20 * 1) = frame 60, which is progress 0.75 at 80 frames. A
 			// reversed linked stack moves the opposite way.
