@@ -70,9 +70,53 @@ public class LevelTests : EngineTest
 
         Assert.Same(stack.items[1], stack.currentItem);
         Assert.Equal(0.5f, stack.items[1].GetComponent<Animator>().normalizedTime);
+        Assert.Equal(0, stack.items[1].GetComponent<Animator>().stateHash); // no clip name: the current state plays
         Assert.Equal(0f, stack.items[0].GetComponent<swipeObjectAnimation>().animationProgress);
         Assert.Equal(1f, progress.levelProgress);
         Assert.Equal(1, progress.moves);
+
+        Turn(45, 90); // a drag after the flick past the start of the clip steps on at once
+        Assert.Same(stack.items[2], stack.currentItem);
+    }
+
+    [Fact]
+    public void AFlickRoundAStackThatDropsItsItemAfterAStepKeepsTheIndexInTheList()
+    {
+        LevelCamera(2);
+        SwipeStackNewBehaviour stack = Stack("Stack", Vector3.zero, false, false);
+        stack.delAfterStep = true;
+        stack.gameObject.AddComponent<CircleCollider2D>().radius = 2.5f;
+        Activate(stack.gameObject);
+        EngineHost.Step();
+
+        Turn(45, 90, 135, 180, 225, 270); // steps to the second item and round to the first
+        EngineHost.Release();
+
+        Assert.Single(stack.items);
+        Assert.Equal(0, stack.currentItemIndex);
+    }
+
+    [Fact]
+    public void ALinkedSwipeStackFollowsTheDragFromItsOwnItemAndStepsWithTheClickedStack()
+    {
+        LevelCamera(2);
+        SwipeStack clicked = Add<SwipeStack>(Make("Clicked")); // no background, as animateBackground is off
+        SwipeStack linked = Add<SwipeStack>(Make("Linked", null, new Vector3(6, 0, 0)), s => s.startAnimPosition = 0.3f);
+        foreach (SwipeStack s in new[] { clicked, linked })
+            for (int i = 0; i < 3; i++) s.items.Add(Item(s.name + i, s.gameObject, false).gameObject);
+        clicked.gameObject.AddComponent<CircleCollider2D>().radius = 2.5f;
+        clicked.linkedObjects.Add(linked.gameObject); clicked.reverseMove.Add(false);
+        Activate(clicked.gameObject); Activate(linked.gameObject);
+        EngineHost.Step();
+
+        Turn(45);
+        Assert.Equal(0.1875f, linked.currentChildScript.animationProgress); // 0.3 less 18 / 160
+        EngineHost.Release(); // a flick: both step on
+        Turn(45); // a flick while the new items still play: both only play on
+        EngineHost.Release();
+
+        Assert.Same(clicked.items[1], clicked.currentItem);
+        Assert.Same(linked.items[1], linked.currentItem);
     }
 
     [Fact]
