@@ -168,8 +168,9 @@ public class SwipeStack : MonoBehaviour
 
             cos.startFrame = Mathf.RoundToInt(cos.currentChildScript.animationProgress * cos.amountOfFrames);
 
-            // Uses this stack's background for every linked stack's base.
-            cos.mouseDownBackAnimProgress = backgroundObject.GetComponent<swipeObjectAnimation>().animationProgress;
+            // Each linked stack takes its own background, if it has one, as its base.
+            if (cos.backgroundObject)
+                cos.mouseDownBackAnimProgress = cos.backgroundObject.GetComponent<swipeObjectAnimation>().animationProgress;
         }
     }
 
@@ -203,6 +204,7 @@ public class SwipeStack : MonoBehaviour
         {
             cos = linkedObjects[i].GetComponent<SwipeStack>();
             cos.fastSwipe = fastSwipe;
+            cos.fastSwipeOnAnim = fastSwipeOnAnim;
             cos.stepsCounter = stepsCounter;
             cos.finishSwipe();
         }
@@ -384,18 +386,15 @@ public class SwipeStack : MonoBehaviour
         {
             cos = linkedObjects[i].GetComponent<SwipeStack>();
 
-            if (reverseMove[i])
-            {
-                // Only the linked stacks flagged in reverseMove get the inverted offset. The
-                // others keep their old value of the field, and this stack's own value is not
-                // reset.
-                cos.mouseOffset = -mouseOffset;
-            }
+            // The linked stacks flagged in reverseMove get the inverted offset, the others this
+            // stack's offset.
+            cos.mouseOffset = reverseMove[i] ? -mouseOffset : mouseOffset;
 
             cos.frameIndex = cos.startFrame + Mathf.RoundToInt(cos.mouseOffset * cos.dragSpeed);
 
-            // For example, base 0.5 plus an offset of 40 at dragSpeed 1 over 160 gives 0.75.
-            cos.currentChildScript.animOffset = roundFloat(currentChildScript.mouseDownAnimProgress + cos.mouseOffset * cos.dragSpeed / oldMouseMultiplier, 4);
+            // Each stack scrubs from its own item's base. For example, base 0.5 plus an offset of
+            // 40 at dragSpeed 1 over 160 gives 0.75.
+            cos.currentChildScript.animOffset = roundFloat(cos.currentChildScript.mouseDownAnimProgress + cos.mouseOffset * cos.dragSpeed / oldMouseMultiplier, 4);
 
             cos.newSwipeObject();
         }
