@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class LanguageMenu : MonoBehaviour {
@@ -184,11 +185,11 @@ public class LanguageMenu : MonoBehaviour {
             int asterisk1 = textSourceFile.text.IndexOf("*", openBracket);
             int asterisk2 = textSourceFile.text.IndexOf("*", asterisk1 + 1);
 
-            // float.Parse uses the current culture, so the decimal separator in the file must
-            // match it.
-            fontSize = float.Parse(textSourceFile.text.Substring(openBracket + 1, asterisk1 - openBracket - 1));
-            characterSpacing = float.Parse(textSourceFile.text.Substring(asterisk1 + 1, asterisk2 - asterisk1 - 1));
-            lineSpacing = float.Parse(textSourceFile.text.Substring(asterisk2 + 1, closeBracket - asterisk2 - 1));
+            // The file writes decimals with a dot on every device, so they are parsed with the
+            // invariant culture.
+            fontSize = float.Parse(textSourceFile.text.Substring(openBracket + 1, asterisk1 - openBracket - 1), CultureInfo.InvariantCulture);
+            characterSpacing = float.Parse(textSourceFile.text.Substring(asterisk1 + 1, asterisk2 - asterisk1 - 1), CultureInfo.InvariantCulture);
+            lineSpacing = float.Parse(textSourceFile.text.Substring(asterisk2 + 1, closeBracket - asterisk2 - 1), CultureInfo.InvariantCulture);
             // Single-line text skips the bracket and one separator; multiline keeps the newline so
             // the split gives an empty first entry.
             substring = textSourceFile.text.Substring(closeBracket + (multiline ? 1 : 2), endIndex - closeBracket - (multiline ? 1 : 2));

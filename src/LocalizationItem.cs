@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using TMPro;
@@ -96,9 +97,9 @@ public class LocalizationItem : MonoBehaviour
 
         int charBeginIndex = LTextSourceFile.text.IndexOf("*", sizeBeginIndex + 1);
 
-        localizationText.fontSize = float.Parse(LTextSourceFile.text.Substring(beginParamsIndex + 1, sizeBeginIndex - beginParamsIndex - 1));
-        localizationText.characterSpacing = float.Parse(LTextSourceFile.text.Substring(sizeBeginIndex + 1, charBeginIndex - sizeBeginIndex - 1));
-        localizationText.lineSpacing = float.Parse(LTextSourceFile.text.Substring(charBeginIndex + 1, endParamsIndex - charBeginIndex - 1));
+        localizationText.fontSize = float.Parse(LTextSourceFile.text.Substring(beginParamsIndex + 1, sizeBeginIndex - beginParamsIndex - 1), CultureInfo.InvariantCulture);
+        localizationText.characterSpacing = float.Parse(LTextSourceFile.text.Substring(sizeBeginIndex + 1, charBeginIndex - sizeBeginIndex - 1), CultureInfo.InvariantCulture);
+        localizationText.lineSpacing = float.Parse(LTextSourceFile.text.Substring(charBeginIndex + 1, endParamsIndex - charBeginIndex - 1), CultureInfo.InvariantCulture);
 
         string contentString;
 

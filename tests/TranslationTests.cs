@@ -1,3 +1,4 @@
+using System.Globalization;
 using LeTai.Asset.TranslucentImage;
 using TMPro;
 using UnityEngine;
@@ -131,6 +132,24 @@ public class TranslationTests : EngineTest
     }
 
     [Fact]
+    public void HoldingALayerMovesItsMeshBlurAndLightnessStepByStepToTheEnd()
+    {
+        MainCamera();
+        GameObject layer = Make("Layer");
+        Add<BoxCollider2D>(layer);
+        MeshRenderer mesh = Add<MeshRenderer>(MakeActive("BlurMesh"));
+        Add<localizationLayer>(layer, l => l.blurMesh = mesh);
+        Activate(layer);
+
+        EngineHost.Press(layer);
+        EngineHost.Run(0.2f);
+        Assert.InRange(mesh.material.GetFloat("_Lightness"), -0.2f, -0.01f);
+        EngineHost.Run(1.5f);
+        Assert.Equal(8f, mesh.material.GetFloat("_BlurSize"));
+        Assert.Equal(-0.25f, mesh.material.GetFloat("_Lightness"));
+    }
+
+    [Fact]
     public void EnglishShowsNothingAndKoreanShowsTheWholeLevelCompletedText()
     {
         Level en = StartLevel("EN");
@@ -147,5 +166,23 @@ public class TranslationTests : EngineTest
         Assert.Equal(65, ko.completed.fontSize);
         Assert.Equal("<font=\"Gothic\">한 번 더 스와이프하세요", ko.line.text);
         Assert.Equal(5f, ko.line.fontSize);
+    }
+
+    [Fact]
+    public void AStyleWithADecimalPointReadsTheSameOnACommaDecimalDevice()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone(); // a German device's separators; the tests run without culture data
+        (comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            string fr = ((TextAsset)Resources.Load("Localization/FR/FR")).text;
+            EngineHost.RegisterResource("Localization/FR/FR", new TextAsset(fr.Replace("*FirstBird", "*FirstBird[5.5*0*0]").Replace("[50*", "[49.6*")));
+            Level level = StartLevel("FR");
+            Assert.Equal(5.5f, level.line.fontSize);
+            Assert.Equal(50, level.completed.fontSize);
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 }
