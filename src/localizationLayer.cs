@@ -62,7 +62,7 @@ public class localizationLayer : MonoBehaviour
 			newLightness = isActive ? endLightness : startLightness;
 		}
 
-		
+		changeBlur(blurMesh);
 
 		isActivePrev = isActive;
 
