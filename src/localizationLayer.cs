@@ -87,9 +87,9 @@ public class localizationLayer : MonoBehaviour
 
 		if (newLightness != lightness)
 		{
-			// The sign runs opposite to the blur step. Clamping from startLightness up to a lower
+			// Moves toward its target as the blur does. Clamping from startLightness up to a lower
 			// endLightness of -0.25 holds only when the start is at or below the end.
-			float step = Mathf.Sign(lightness - newLightness);
+			float step = Mathf.Sign(newLightness - lightness);
 			lightness += step * Time.deltaTime / (textSpeed - textVelocity);
 			lightness = Mathf.Clamp(lightness, startLightness, endLightness);
 			mesh.material.SetFloat("_Lightness", lightness);
