@@ -87,11 +87,11 @@ public class localizationLayer : MonoBehaviour
 
 		if (newLightness != lightness)
 		{
-			// Moves toward its target as the blur does. Clamping from startLightness up to a lower
-			// endLightness of -0.25 holds only when the start is at or below the end.
+			// Moves toward its target as the blur does, clamped between startLightness and
+			// endLightness in either order (by default the end, -0.25, lies below the start).
 			float step = Mathf.Sign(newLightness - lightness);
 			lightness += step * Time.deltaTime / (textSpeed - textVelocity);
-			lightness = Mathf.Clamp(lightness, startLightness, endLightness);
+			lightness = startLightness <= endLightness ? Mathf.Clamp(lightness, startLightness, endLightness) : Mathf.Clamp(lightness, endLightness, startLightness);
 			mesh.material.SetFloat("_Lightness", lightness);
 		}
 	}

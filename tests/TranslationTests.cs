@@ -142,7 +142,7 @@ public class TranslationTests : EngineTest
         Activate(layer);
 
         EngineHost.Press(layer);
-        EngineHost.Run(0.2f);
+        EngineHost.Run(0.15f);
         Assert.InRange(mesh.material.GetFloat("_Lightness"), -0.2f, -0.01f);
         EngineHost.Run(1.5f);
         Assert.Equal(8f, mesh.material.GetFloat("_BlurSize"));
