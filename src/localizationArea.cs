@@ -168,7 +168,7 @@ public class localizationArea : MonoBehaviour
                 {
 					prevPos = startPos = hsCamScript.containerPos.x;
                 }
-				else
+				else if (menuBehaviourScript.sceneType == "map")
                 {
 					// On the map the drag reference is the camera's mouse offset, which is only
 					// assigned once a map scene has loaded.
