@@ -174,9 +174,9 @@ public class LanguageMenu : MonoBehaviour {
         // when multiline.
         int startIndex = textSourceFile.text.IndexOf("*" + key);
         int endIndex = textSourceFile.text.IndexOf(multiline ? "*endOfBlock" : "\n", startIndex);
-        // Looks for "[" only within key.Length + 1 characters after startIndex + key.Length, so
-        // the bracket must follow the key right away.
-        int openBracket = textSourceFile.text.IndexOf("[", startIndex + key.Length, key.Length + 1);
+        // Looks for "[" only at the character right after the key, so the bracket must follow
+        // the key right away.
+        int openBracket = textSourceFile.text.IndexOf("[", startIndex + key.Length + 1, 1);
 
         string substring;
 

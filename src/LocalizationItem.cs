@@ -76,9 +76,9 @@ public class LocalizationItem : MonoBehaviour
         int beginIndex = LTextSourceFile.text.IndexOf("*" + searchString);
         int endIndex = LTextSourceFile.text.IndexOf("*endOfBlock",
                                                                beginIndex);
-        // Searches only the len+1 characters that start at the name's last character, so a '['
-        // from a later block is not picked up.
-        int beginParamsIndex = LTextSourceFile.text.IndexOf("[", beginIndex + searchString.Length, searchString.Length + 1);
+        // Looks only at the character right after the name, so a '[' in the block's lines or a
+        // later block is not picked up.
+        int beginParamsIndex = LTextSourceFile.text.IndexOf("[", beginIndex + searchString.Length + 1, 1);
 
         bool notShowedBlockFile = (beginParamsIndex == -1);
 
