@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using TMPro;
@@ -75,9 +76,9 @@ public class LocalizationItem : MonoBehaviour
         int beginIndex = LTextSourceFile.text.IndexOf("*" + searchString);
         int endIndex = LTextSourceFile.text.IndexOf("*endOfBlock",
                                                                beginIndex);
-        // Searches only the len+1 characters that start at the name's last character, so a '['
-        // from a later block is not picked up.
-        int beginParamsIndex = LTextSourceFile.text.IndexOf("[", beginIndex + searchString.Length, searchString.Length + 1);
+        // Looks only at the character right after the name, so a '[' in the block's lines or a
+        // later block is not picked up.
+        int beginParamsIndex = LTextSourceFile.text.IndexOf("[", beginIndex + searchString.Length + 1, 1);
 
         bool notShowedBlockFile = (beginParamsIndex == -1);
 
@@ -96,9 +97,9 @@ public class LocalizationItem : MonoBehaviour
 
         int charBeginIndex = LTextSourceFile.text.IndexOf("*", sizeBeginIndex + 1);
 
-        localizationText.fontSize = float.Parse(LTextSourceFile.text.Substring(beginParamsIndex + 1, sizeBeginIndex - beginParamsIndex - 1));
-        localizationText.characterSpacing = float.Parse(LTextSourceFile.text.Substring(sizeBeginIndex + 1, charBeginIndex - sizeBeginIndex - 1));
-        localizationText.lineSpacing = float.Parse(LTextSourceFile.text.Substring(charBeginIndex + 1, endParamsIndex - charBeginIndex - 1));
+        localizationText.fontSize = float.Parse(LTextSourceFile.text.Substring(beginParamsIndex + 1, sizeBeginIndex - beginParamsIndex - 1), CultureInfo.InvariantCulture);
+        localizationText.characterSpacing = float.Parse(LTextSourceFile.text.Substring(sizeBeginIndex + 1, charBeginIndex - sizeBeginIndex - 1), CultureInfo.InvariantCulture);
+        localizationText.lineSpacing = float.Parse(LTextSourceFile.text.Substring(charBeginIndex + 1, endParamsIndex - charBeginIndex - 1), CultureInfo.InvariantCulture);
 
         string contentString;
 
