@@ -149,36 +149,22 @@ public class LevelTests : EngineTest
         Assert.True(remoteCollider.enabled);
     }
 
-    [Fact]
-    public void AFlickTurnsTheWheelOnToTheNextStopInItsDirection()
+    [Theory]
+    [InlineData(2, 0.75f, 45f)] // a quick eighth of a turn from the middle stop
+    [InlineData(0, 0.5f, 45f, 93.6f)] // a quick turn just past the first stop, to 0.26: on from the stop it passed
+    public void AFlickTurnsTheWheelOnToTheNextStopInItsDirection(int startAnchor, float stop, params float[] degrees)
     {
         LevelCamera(2);
         CircularAnimation wheel = Wheel("Handle", 0f, 0.25f, 0.5f, 0.75f, 1f);
-        wheel.startAnchor = 2;
+        wheel.startAnchor = startAnchor;
         Activate(wheel.gameObject);
         EngineHost.Step();
 
-        Turn(45); // a quick eighth of a turn from the middle stop
+        Turn(degrees);
         EngineHost.Release();
         EngineHost.Run(1f);
 
-        Assert.Equal(0.75f, wheel.animationProgress);
-    }
-
-    [Fact]
-    public void AFlickPastAStopTurnsTheWheelOnToTheStopAfterIt()
-    {
-        LevelCamera(2);
-        CircularAnimation wheel = Wheel("Handle", 0f, 0.25f, 0.5f, 0.75f, 1f);
-        Activate(wheel.gameObject);
-        EngineHost.Step();
-
-        Turn(45, 93.6f); // a quick turn just past the first stop
-        Assert.Equal(0.26f, wheel.animationProgress);
-        EngineHost.Release();
-        EngineHost.Run(1f);
-
-        Assert.Equal(0.5f, wheel.animationProgress);
+        Assert.Equal(stop, wheel.animationProgress);
     }
 
     [Fact]
