@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -57,6 +58,16 @@ public abstract class EngineTest
             (h.youTextKey, h.foundTextKey, h.firstTextKey, h.tapTextKey, h.openTextKey) = ("HSTutorialYou", "HSTutorialFound", "HSTutorialFirst", "HSTutorialTap", "HSTutorialOpen");
             h.foundRectangle = MakeActive("FoundRectangle", parent); h.foundBorderSR = Add<SpriteRenderer>(h.foundRectangle);
         });
+    }
+
+    /// <summary>Runs act on a device whose decimals take a comma: the invariant culture with a German device's
+    /// separators, as the tests run without culture data.</summary>
+    protected static void OnACommaDevice(Action act)
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        (comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
+        CultureInfo.CurrentCulture = comma;
+        try { act(); } finally { CultureInfo.CurrentCulture = culture; }
     }
 
     protected static void Frames(int count) { for (int i = 0; i < count; i++) EngineHost.Step(); }

@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -280,10 +279,7 @@ public class HiddenStoryTests : EngineTest
 
         // A key line without a block before one with a block, on a device whose decimal separator is a comma.
         EngineHost.RegisterResource("Localization/EN/EN", new TextAsset("*HSTutorialYou You have\n*HSTutorialFound[6*0*2.4] found\n*HSTutorialFirst your first word\n*HSTutorialTap Tap\n*HSTutorialOpen to open the story\n"));
-        CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
-        comma.NumberFormat.NumberDecimalSeparator = ","; comma.NumberFormat.NumberGroupSeparator = ".";
-        CultureInfo.CurrentCulture = comma;
-        try { texts.LoadLocalization("EN"); } finally { CultureInfo.CurrentCulture = culture; }
+        OnACommaDevice(() => texts.LoadLocalization("EN"));
         Assert.Equal("You have", texts.youText.text);
         Assert.Equal(2.4f, texts.foundRectangle.transform.localScale.x);
     }

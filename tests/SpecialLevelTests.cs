@@ -1,5 +1,4 @@
 using LeTai.Asset.TranslucentImage;
-using System.Globalization;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -98,10 +97,7 @@ public class SpecialLevelTests : EngineTest
         Activate(hints);
         string de = (Resources.Load("Localization/DE/DE") as TextAsset).text;
         EngineHost.RegisterResource("Localization/DE/DE", new TextAsset(de.Replace("*Tutorial[8*", "*Tutorial[8.5*")));
-        CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
-        comma.NumberFormat.NumberDecimalSeparator = ","; // a device whose decimals take a comma
-        CultureInfo.CurrentCulture = comma;
-        try { EngineHost.Run(0.6f); } finally { CultureInfo.CurrentCulture = culture; }
+        OnACommaDevice(() => EngineHost.Run(0.6f));
         Assert.True(line.GetComponent<FadeAndColliderSwitch>().isActive);
         Assert.Equal("Wische, um zu bewegen", hint.localizationText.text);
         Assert.Equal(8.5f, hint.localizationText.fontSize);

@@ -1,4 +1,3 @@
-using System.Globalization;
 using LeTai.Asset.TranslucentImage;
 using TMPro;
 using UnityEngine;
@@ -171,18 +170,11 @@ public class TranslationTests : EngineTest
     [Fact]
     public void AStyleWithADecimalPointReadsTheSameOnACommaDecimalDevice()
     {
-        CultureInfo culture = CultureInfo.CurrentCulture;
-        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone(); // a German device's separators; the tests run without culture data
-        (comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
-        CultureInfo.CurrentCulture = comma;
-        try
-        {
-            string fr = ((TextAsset)Resources.Load("Localization/FR/FR")).text;
-            EngineHost.RegisterResource("Localization/FR/FR", new TextAsset(fr.Replace("*FirstBird", "*FirstBird[5.5*0*0]").Replace("[50*", "[49.6*")));
-            Level level = StartLevel("FR");
-            Assert.Equal(5.5f, level.line.fontSize);
-            Assert.Equal(50, level.completed.fontSize);
-        }
-        finally { CultureInfo.CurrentCulture = culture; }
+        string fr = ((TextAsset)Resources.Load("Localization/FR/FR")).text;
+        EngineHost.RegisterResource("Localization/FR/FR", new TextAsset(fr.Replace("*FirstBird", "*FirstBird[5.5*0*0]").Replace("[50*", "[49.6*")));
+        Level level = null;
+        OnACommaDevice(() => level = StartLevel("FR"));
+        Assert.Equal(5.5f, level.line.fontSize);
+        Assert.Equal(50, level.completed.fontSize);
     }
 }
