@@ -13,9 +13,9 @@ public class BrainLevelMap : MonoBehaviour {
         if (unlockLevelFader) {
             // The level unlocks when both keys are above zero, or when all levels are unlocked;
             // the check runs every frame.
-            unlockLevelFader.isActive = ((PlayerPrefs.GetInt(firstKeyName) > 0 && PlayerPrefs.GetInt(secondKeyName) > 0) ? 1 : 0) != 0;
+            unlockLevelFader.isActive = PlayerPrefs.GetInt(firstKeyName) > 0 && PlayerPrefs.GetInt(secondKeyName) > 0;
         }
-        if (((PlayerPrefs.GetInt("levelsUnlocked") > 0) ? 1 : 0) != 0 && (bool)unlockLevelFader)
+        if (PlayerPrefs.GetInt("levelsUnlocked") > 0 && unlockLevelFader)
         {
             unlockLevelFader.isActive = true;
         }
