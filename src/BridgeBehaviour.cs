@@ -21,7 +21,7 @@ public class BridgeBehaviour : MonoBehaviour
 	{
 		// A slave bridge may only act while this bridge is idle: not dragged and sitting exactly
 		// on an anchor.
-		if (!this.mouseDrag && this.animationProgress == 0f && this.animationProgress == 0f && this.slaveBridge)
+		if (!this.mouseDrag && this.animationProgress == 0f && this.slaveBridge)
 		{
 			this.slaveBridge.disable = false;
 		}
@@ -29,7 +29,6 @@ public class BridgeBehaviour : MonoBehaviour
 		{
 			this.slaveBridge.disable = true;
 		}
-		Input.GetButtonDown("Fire1");
 		// Only the fractional part is used, so a progress of 1.3 is treated as 0.3 within one turn
 		// of the wheel.
 		this.parentAnimProgress = this.animScript.animationProgress % 1f;
@@ -149,12 +148,12 @@ public class BridgeBehaviour : MonoBehaviour
 		}
 		// The same last-anchor-equals-first rule applies here; swapping only when the nearest stop
 		// changes keeps repeated crossings of one stop from swapping twice.
-		int num = (this.animScript.nearestIndex == this.animScript.anchors.Count - 1) ? 0 : this.animScript.nearestIndex;
-		if (this.prevSwapPoint == num)
+		int nearestStop = (this.animScript.nearestIndex == this.animScript.anchors.Count - 1) ? 0 : this.animScript.nearestIndex;
+		if (this.prevSwapPoint == nearestStop)
 		{
 			return;
 		}
-		this.prevSwapPoint = num;
+		this.prevSwapPoint = nearestStop;
 		this.fsCurrentObj = this.firstStackSSNewBeh.currentItem;
 		this.ssCurrentObj = this.secondStackSSNewBeh.currentItem;
 		// Exchanges the current items between the two stacks in place and refreshes the cached
@@ -173,16 +172,16 @@ public class BridgeBehaviour : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = true;
+		bool resetProgress = true;
 		// If either stack already shows its swipe clip, its progress is left alone; it is reset to
 		// 0.5 only when switching away from a change clip.
 		if (this.firstStackSSNewBeh.currentChildScript.clipName == this.firstStackSSNewBeh.currentItem.name + this.swipeAnimSuffix[0] || this.secondStackSSNewBeh.currentChildScript.clipName == this.secondStackSSNewBeh.currentItem.name + this.swipeAnimSuffix[1])
 		{
-			flag = false;
+			resetProgress = false;
 		}
 		this.firstStackSSNewBeh.currentChildScript.clipName = this.firstStackSSNewBeh.currentItem.name + this.swipeAnimSuffix[0];
 		this.secondStackSSNewBeh.currentChildScript.clipName = this.secondStackSSNewBeh.currentItem.name + this.swipeAnimSuffix[1];
-		if (!flag)
+		if (!resetProgress)
 		{
 			return;
 		}
