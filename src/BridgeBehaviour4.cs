@@ -98,12 +98,12 @@ public class BridgeBehaviour4 : MonoBehaviour
 	{
 		// The last anchor maps to 0 so the wrap point counts as one stop and cannot cause a double
 		// shift.
-		int num = (this.animScript.nearestIndex == this.animScript.anchors.Count - 1) ? 0 : this.animScript.nearestIndex;
-		if (this.prevSwapPoint == num)
+		int nearestStop = (this.animScript.nearestIndex == this.animScript.anchors.Count - 1) ? 0 : this.animScript.nearestIndex;
+		if (this.prevSwapPoint == nearestStop)
 		{
 			return;
 		}
-		this.prevSwapPoint = num;
+		this.prevSwapPoint = nearestStop;
 		// A snapshot is taken first because the shift below overwrites the slots as it goes.
 		for (int i = 0; i < this.stackCurrentObj.Length; i++)
 		{
@@ -147,17 +147,17 @@ public class BridgeBehaviour4 : MonoBehaviour
 
 	private void setDefaultClip()
 	{
-		bool flag = true;
+		bool resetProgress = true;
 		// Once one stack already shows its swipe clip, the loop stops, so later stacks keep their
 		// clip name and progress unchanged.
 		for (int i = 0; i < this.stackCurrentObj.Length; i++)
 		{
 			if (this.stacksSSBehScripts[i].currentChildScript.clipName == this.stacksSSBehScripts[i].currentItem.name + "_" + this.stacks[i].name + this.swipeAnimSuffix)
 			{
-				flag = false;
+				resetProgress = false;
 			}
 			this.stacksSSBehScripts[i].currentChildScript.clipName = this.stacksSSBehScripts[i].currentItem.name + "_" + this.stacks[i].name + this.swipeAnimSuffix;
-			if (!flag)
+			if (!resetProgress)
 			{
 				break;
 			}
