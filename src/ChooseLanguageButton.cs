@@ -28,11 +28,11 @@ public class ChooseLanguageButton : MonoBehaviour
 		// every other button in the menu is released first.
 		if (!this.pressed)
 		{
-			foreach (GameObject gameObject in this.languageMenuScript.buttons)
+			foreach (GameObject button in this.languageMenuScript.buttons)
 			{
-				if (gameObject.GetComponent<ChooseLanguageButton>() != this)
+				if (button.GetComponent<ChooseLanguageButton>() != this)
 				{
-					gameObject.GetComponent<ChooseLanguageButton>().pressed = false;
+					button.GetComponent<ChooseLanguageButton>().pressed = false;
 				}
 			}
 			this.languageMenuScript.ChangeLanguage(this.language);
