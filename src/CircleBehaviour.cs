@@ -23,8 +23,8 @@ public class CircleBehaviour : MonoBehaviour
 		// Alpha bounces between 0 and 1 twice per second.
 		color.a = Mathf.Lerp(0f, 1f, Mathf.PingPong(Time.time * 4f, 1f));
 		base.GetComponent<Renderer>().material.color = color;
-		Vector3 vector = new Vector3(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"), 0f);
-		base.transform.position += vector * 10f * Time.deltaTime;
+		Vector3 axisInput = new Vector3(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"), 0f);
+		base.transform.position += axisInput * 10f * Time.deltaTime;
 	}
 
 	private void Incr()
@@ -34,8 +34,7 @@ public class CircleBehaviour : MonoBehaviour
 
 	private void OnGUI()
 	{
-		string text = Mathf.Floor(this.timer).ToString("00");
-		GUI.Label(new Rect(10f, 10f, 50f, 20f), text);
+		GUI.Label(new Rect(10f, 10f, 50f, 20f), Mathf.Floor(this.timer).ToString("00"));
 		GUI.Label(new Rect(10f, 30f, 50f, 20f), Mathf.Floor(this.timer / 0.25f).ToString());
 		GUI.Label(new Rect(10f, 50f, 50f, 20f), this.modulCounter.ToString());
 	}
