@@ -154,12 +154,12 @@ public class CircularAnimation : MonoBehaviour
 	/// </summary>
 	private float roundFloat(float data, int digits = 0)
 	{
-		return Mathf.Round(data * Mathf.Pow(10f, (float)digits)) / Mathf.Pow(10f, (float)digits);
+		return Mathf.Round(data * Mathf.Pow(10f, digits)) / Mathf.Pow(10f, digits);
 	}
 
 	private float getFrame(float progress)
 	{
-		return (float)Mathf.RoundToInt(progress * this.amountOfFrames);
+		return Mathf.RoundToInt(progress * this.amountOfFrames);
 	}
 
 	private void HapticTrigger(int type = 0)
