@@ -41,24 +41,24 @@ public class DoubleTextLocalizationSwitch : MonoBehaviour {
 		// stays set until an index of 0, 1 or 2 is resolved.
 		if(prevModificatorMouseDown && !modificatorMouseDown) loadLocalization = true;
 		if(loadLocalization) {
-			int text;
+			int anchorIndex;
 			if(modificatorCircObjCtrlScript.fastSwipe) {
 				if(modificatorCircObjCtrlScript.offsetSign > 0) {
 					// A fast swipe moves one anchor from the press index; stepping past either end
 					// gives 1, which shows the first name.
-					text = modificatorCircAnimScript.mouseDownIndex == modificatorCircAnimScript.anchors.Count - 1 ? 1 : modificatorCircAnimScript.mouseDownIndex + 1;
+					anchorIndex = modificatorCircAnimScript.mouseDownIndex == modificatorCircAnimScript.anchors.Count - 1 ? 1 : modificatorCircAnimScript.mouseDownIndex + 1;
 				} else {
-					text = modificatorCircAnimScript.mouseDownIndex == 0 ? 1 : modificatorCircAnimScript.mouseDownIndex - 1;
+					anchorIndex = modificatorCircAnimScript.mouseDownIndex == 0 ? 1 : modificatorCircAnimScript.mouseDownIndex - 1;
 				}
 			} else {
-				text = modificatorCircAnimScript.nearestIndex;
+				anchorIndex = modificatorCircAnimScript.nearestIndex;
 			}
 
-			if(text == 1) {
+			if(anchorIndex == 1) {
 				localizationItem.levelName = firstKey;
 				localizationItem.LoadLocalization(menuBehaviour.languageMenu.language);
 				loadLocalization = false;
-			} else if (text == 0 || text == 2) {
+			} else if (anchorIndex == 0 || anchorIndex == 2) {
 				localizationItem.levelName = secondKey;
 				localizationItem.LoadLocalization(menuBehaviour.languageMenu.language);
 				loadLocalization = false;
