@@ -101,7 +101,7 @@ public class ExpertMode : MonoBehaviour
             if (checkPrize && progressScript.levelProgress % 1.0f == 0 && progressScript.levelProgress == completeScript.progressTreshold)
             {
                 endIcon.transform.parent.GetComponent<Animator>().enabled = true;
-                if (progressScript.moves > goldMoves && progressScript.moves > goldMoves && progressScript.moves < silverMoves)
+                if (progressScript.moves > goldMoves && progressScript.moves < silverMoves)
                 {
                     playbackScript.playPart(0f, animPoint, true, false, 0);
                 }
