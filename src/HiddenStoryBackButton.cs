@@ -191,7 +191,7 @@ public class HiddenStoryBackButton : MonoBehaviour
                 hiddenStoryScript.hsPortalParts.pagesNewCompletionsCount = completions - hiddenStoryScript.pagesCompleted;
                 // Number of the next completed page; it picks the completion clip, e.g. 2
                 // completed picks clip "3" plus the suffix.
-                int i = hiddenStoryScript.pagesCompleted + 1;
+                int nextClipNumber = hiddenStoryScript.pagesCompleted + 1;
                 string oldCompleteness = PlayerPrefs.GetString("HSPagesСompleteness");
                 hiddenStoryScript.hsPortalParts.pagesNewCompletionsCount = 0;
                 hiddenStoryScript.hsPortalParts.pagesNewCompletionsIndex.Clear();
@@ -207,7 +207,7 @@ public class HiddenStoryBackButton : MonoBehaviour
                         }
                     }
                 }
-                hiddenStoryScript.hsPortalParts.playbackController.clipName = i + hiddenStoryScript.hsPortalParts.completeClipSuffix;
+                hiddenStoryScript.hsPortalParts.playbackController.clipName = nextClipNumber + hiddenStoryScript.hsPortalParts.completeClipSuffix;
                 hiddenStoryScript.hsPortalParts.playbackController.oneFramePlayback = true;
                 hiddenStoryScript.hsPortalParts.playbackController.animationProgress = 0;
                 hsBonusPageButton.pagesCompletedCounter = completions;
