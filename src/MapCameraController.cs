@@ -68,9 +68,6 @@ public class MapCameraController : MonoBehaviour {
 		
 		camPos = transform.position;
 		camPos.y = PlayerPrefs.GetFloat("mapStartPoint");
-		PlayerPrefs.GetInt("moveMapOnStart");
-		PlayerPrefs.GetFloat("moveMapFromPoint");
-		PlayerPrefs.GetFloat("moveMapToPoint");
 		if(PlayerPrefs.GetInt("moveMapOnStart") == 1)
 		moveToPointOnStart = true;
 		if(moveToPointOnStart){
