@@ -69,8 +69,8 @@ public class HiddenStoryBehaviour : MonoBehaviour {
     idle = false;
 
     backCircle.GetComponent<Animator> ().enabled = true;
-    foreach (FadeAndColliderSwitch hsPageContainer in faders) {
-      hsPageContainer.isActive = true;
+    foreach (FadeAndColliderSwitch fader in faders) {
+      fader.isActive = true;
     }
 
     isOpen = true;
