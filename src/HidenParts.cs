@@ -288,11 +288,11 @@ if(finalPoint){
 	    		}
 	    	}
 
-	    	foreach(GameObject visibleObject in hiddenParts){
-	    		if(visibleObject){
+	    	foreach(GameObject hiddenObject in hiddenParts){
+	    		if(hiddenObject){
 		    		// hiddenParts fade opposite to the visible ones, or vanish at once when
 		    		// instantHide is set.
-		    		visibleObject.GetComponentInChildren<AlphaControl>().renderAlpha = instantHide ? 0 :1-Mathf.Clamp01(localProgress);
+		    		hiddenObject.GetComponentInChildren<AlphaControl>().renderAlpha = instantHide ? 0 :1-Mathf.Clamp01(localProgress);
 	    		}
 	    	}
 	    	
