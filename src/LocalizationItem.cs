@@ -80,15 +80,15 @@ public class LocalizationItem : MonoBehaviour
         // later block is not picked up.
         int beginParamsIndex = LTextSourceFile.text.IndexOf("[", beginIndex + searchString.Length + 1, 1);
 
-        bool notShowedBlockFile = (beginParamsIndex == -1);
+        bool usesDefaultSettings = (beginParamsIndex == -1);
 
         if (beginParamsIndex == -1)
         {
-            string test = "*DefaultTextSettings";
+            string defaultSettingsTag = "*DefaultTextSettings";
             // With no '[' after the name, the sizes come from the *DefaultTextSettings block. The
             // index lands on the character after the tag, which the parse below skips just as it
             // skips '['.
-            beginParamsIndex = LTextSourceFile.text.IndexOf("*DefaultTextSettings") + test.Length;
+            beginParamsIndex = LTextSourceFile.text.IndexOf("*DefaultTextSettings") + defaultSettingsTag.Length;
         }
 
         int endParamsIndex = LTextSourceFile.text.IndexOf("]", beginParamsIndex);
@@ -103,7 +103,7 @@ public class LocalizationItem : MonoBehaviour
 
         string contentString;
 
-        if (notShowedBlockFile)
+        if (usesDefaultSettings)
         {
             // Without a bracket, the content starts two characters after the name.
             contentString = LTextSourceFile.text.Substring(beginIndex + searchString.Length + 1, endIndex - (beginIndex + searchString.Length + 1));
