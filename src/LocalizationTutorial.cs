@@ -121,9 +121,9 @@ public class LocalizationTutorial : MonoBehaviour
 	{
 		// Expects lines like "*key" followed by one separator and then the text. The +2 skips the
 		// asterisk and that separator, and "_" becomes a line break.
-		int strName = LTextSourceFile.text.IndexOf("*" + key);
-		int endOfLine = LTextSourceFile.text.IndexOf("\n", strName);
-		return LTextSourceFile.text.Substring(strName + key.Length + 2, endOfLine - (strName + key.Length + 2)).Replace("_", "\n");
+		int keyIndex = LTextSourceFile.text.IndexOf("*" + key);
+		int endOfLine = LTextSourceFile.text.IndexOf("\n", keyIndex);
+		return LTextSourceFile.text.Substring(keyIndex + key.Length + 2, endOfLine - (keyIndex + key.Length + 2)).Replace("_", "\n");
 	}
 
 	private void setAndParseLine(TextMeshPro textItem, string key)
