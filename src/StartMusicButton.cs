@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class StartMusicButton : MonoBehaviour
 {
-    AudioSource musicController;
+    AudioSource musicAudioSource;
 
     // Start is called before the first frame update
     void Start()
     {
 
-        musicController = GameObject.Find("MusicController").GetComponent<AudioSource>();
+        musicAudioSource = GameObject.Find("MusicController").GetComponent<AudioSource>();
 
     }
 
@@ -21,7 +21,7 @@ public class StartMusicButton : MonoBehaviour
     void OnMouseDown() {
 
         // Playback restarts from the beginning on each press.
-        musicController.Play();
+        musicAudioSource.Play();
 
     }
 }
