@@ -116,11 +116,11 @@ public class SwipeStack : MonoBehaviour
 
         if (Input.GetButton("Fire1"))
         {
-            Vector2 dir = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Vector2 mouseWorldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             // Clockwise angle from up, around the pivot, from 0 to 360.
-            float angle = Vector2.Angle(Vector2.up, dir - colPivot);
+            float angle = Vector2.Angle(Vector2.up, mouseWorldPos - colPivot);
 
-            if (dir.x < colPivot.x)
+            if (mouseWorldPos.x < colPivot.x)
                 angle = 360f - angle;
 
             if (Input.GetButtonDown("Fire1"))
@@ -457,10 +457,10 @@ public class SwipeStack : MonoBehaviour
         // Frame-based scrubbing: for example, frame 60 of 80 gives 0.75.
         normalizedFrameIndex = frameIndex / amountOfFrames;
 
-        float backgroundFrameIndex = roundFloat((frameIndex * backgroundAnimationSpeed) / amountOfFrames, 4);
+        float backgroundProgress = roundFloat((frameIndex * backgroundAnimationSpeed) / amountOfFrames, 4);
         if (animateBackground && backgroundObject)
         {
-            backgroundObject.GetComponent<swipeObjectAnimation>().animationProgress = backgroundFrameIndex;
+            backgroundObject.GetComponent<swipeObjectAnimation>().animationProgress = backgroundProgress;
         }
 
         // Going past the last frame switches to the previous item and restarts from frame 0. Going
