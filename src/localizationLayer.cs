@@ -72,15 +72,15 @@ public class localizationLayer : MonoBehaviour
 
 	private void changeBlur(MeshRenderer mesh)
     {
-		float maxBlur = mesh.material.GetFloat("_BlurSize");
+		float blurSize = mesh.material.GetFloat("_BlurSize");
 		// Moves blur toward its target at 1/blurSpeed per second, clamped to the start and end
 		// range. With 0.15 that is about 6.7 units per second.
-		if (newBlurSize != maxBlur)
+		if (newBlurSize != blurSize)
 		{
-			float step = Mathf.Sign(newBlurSize - maxBlur);
-			maxBlur += step * Time.deltaTime / blurSpeed;
-			maxBlur = Mathf.Clamp(maxBlur, startBlur, endBlur);
-			mesh.material.SetFloat("_BlurSize", maxBlur);
+			float step = Mathf.Sign(newBlurSize - blurSize);
+			blurSize += step * Time.deltaTime / blurSpeed;
+			blurSize = Mathf.Clamp(blurSize, startBlur, endBlur);
+			mesh.material.SetFloat("_BlurSize", blurSize);
 		}
 
 		float lightness = mesh.material.GetFloat("_Lightness");
