@@ -83,28 +83,28 @@ public class localizationArea : MonoBehaviour
 				CircularLock[] locks = FindObjectsOfType<CircularLock>();
 				if (locks.Length != 0)
                 {
-					for(var lockCount = 0; lockCount <  locks.Length; lockCount++)
+					for(var lockIndex = 0; lockIndex <  locks.Length; lockIndex++)
                     {
-						if(locks[lockCount].enabled && locks[lockCount].remoteCollider)
+						if(locks[lockIndex].enabled && locks[lockIndex].remoteCollider)
                         {
 							GameObject boxCollider = new GameObject();
 							boxCollider.name = "colliderBox";
 							boxCollider.transform.parent = colliderMask.transform;
 
-							if (locks[lockCount].remoteCollider.GetType() == typeof(CircleCollider2D))
+							if (locks[lockIndex].remoteCollider.GetType() == typeof(CircleCollider2D))
                             {
 									boxCollider.AddComponent<CircleCollider2D>();
-									boxCollider.transform.localPosition = new Vector3(locks[lockCount].remoteCollider.gameObject.transform.position.x, locks[lockCount].remoteCollider.gameObject.transform.position.y, 0);
-									CircleCollider2D remoteCollider = locks[lockCount].remoteCollider as CircleCollider2D;
+									boxCollider.transform.localPosition = new Vector3(locks[lockIndex].remoteCollider.gameObject.transform.position.x, locks[lockIndex].remoteCollider.gameObject.transform.position.y, 0);
+									CircleCollider2D remoteCollider = locks[lockIndex].remoteCollider as CircleCollider2D;
 									CircleCollider2D boxColl = boxCollider.GetComponent<CircleCollider2D>();
 									boxColl.radius = remoteCollider.radius;
 									boxColl.offset = new Vector2(remoteCollider.offset.x, remoteCollider.offset.y);
 								}
-							else if (locks[lockCount].remoteCollider.GetType() == typeof(PolygonCollider2D))
+							else if (locks[lockIndex].remoteCollider.GetType() == typeof(PolygonCollider2D))
                             {
 								boxCollider.AddComponent<PolygonCollider2D>();
-								boxCollider.transform.localPosition = new Vector3(locks[lockCount].remoteCollider.gameObject.transform.position.x, locks[lockCount].remoteCollider.gameObject.transform.position.y, 0);
-								PolygonCollider2D remoteCollider = locks[lockCount].remoteCollider as PolygonCollider2D;
+								boxCollider.transform.localPosition = new Vector3(locks[lockIndex].remoteCollider.gameObject.transform.position.x, locks[lockIndex].remoteCollider.gameObject.transform.position.y, 0);
+								PolygonCollider2D remoteCollider = locks[lockIndex].remoteCollider as PolygonCollider2D;
 								PolygonCollider2D boxColl = boxCollider.GetComponent<PolygonCollider2D>();
 								boxColl.points = remoteCollider.points;
 								boxColl.offset = new Vector2(remoteCollider.offset.x, remoteCollider.offset.y);
@@ -287,9 +287,9 @@ public class localizationArea : MonoBehaviour
 	private void SwitchMapCameraController(bool state)
     {
 		mapCameraControllerScript = Camera.main.GetComponent<MapCameraController>();
-		foreach (string mapKeys in menuBehaviourScript.mapKeys)
+		foreach (string mapKey in menuBehaviourScript.mapKeys)
 		{
-			if (SceneManager.GetActiveScene().name == mapKeys)
+			if (SceneManager.GetActiveScene().name == mapKey)
 			{
 				// Stops on the first matching map scene; a missing controller leaves it unchanged.
 				if (!mapCameraControllerScript) { break; }
