@@ -180,7 +180,7 @@ public class TutorialLocalization : MonoBehaviour
         // The search covers only key.Length + 1 characters, so the "[" must come right after the
         // key.
         int descriptIndex = LTextSourceFile.text.IndexOf("[", startIndex + key.Length, key.Length + 1);
-        string text;
+        string blockText;
         if (descriptIndex != -1)
         {
             int traitIndexEnd = LTextSourceFile.text.IndexOf("]", descriptIndex);
@@ -191,11 +191,11 @@ public class TutorialLocalization : MonoBehaviour
             characterSpacing = float.Parse(LTextSourceFile.text.Substring(fontSizeIndexEnd + 1, characterSpacingIndexEnd - fontSizeIndexEnd-1), CultureInfo.InvariantCulture);
             lineSpacing = float.Parse(LTextSourceFile.text.Substring(characterSpacingIndexEnd + 1, traitIndexEnd - characterSpacingIndexEnd-1), CultureInfo.InvariantCulture);
 
-            text = LTextSourceFile.text.Substring(traitIndexEnd + 1, endIndex - traitIndexEnd - 1);
+            blockText = LTextSourceFile.text.Substring(traitIndexEnd + 1, endIndex - traitIndexEnd - 1);
         }
-        else text = LTextSourceFile.text.Substring(startIndex + key.Length + 1, endIndex - (startIndex + key.Length + 1));
+        else blockText = LTextSourceFile.text.Substring(startIndex + key.Length + 1, endIndex - (startIndex + key.Length + 1));
 
-        return text;
+        return blockText;
     }
 
 
