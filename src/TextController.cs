@@ -104,18 +104,18 @@ public class TextController : MonoBehaviour
     /// </summary>
     int indexByOrder(int order)
     {
-        var item = -1;
+        var index = -1;
 
         for (var i = 0; i < textPartsOrder.Length; i++)
         {
             if (textPartsOrder[i] == order)
             {
-                item = i;
+                index = i;
                 break;
             }
         }
 
-        return item;
+        return index;
     }
 
     private void changeText(bool action)
