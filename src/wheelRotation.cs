@@ -14,12 +14,12 @@ public class wheelRotation : MonoBehaviour
         var mainCenter = new Vector2 (Screen.width / 2.0f, Screen.height / 2.0f);
 		if (Input.GetMouseButton(0))
 		{
-            Vector2 dir = Input.mousePosition;
+            Vector2 mousePos = Input.mousePosition;
 
             // Angle is measured clockwise from straight up, 0..360; the left half uses 360 minus
             // the angle.
-            float angle = Vector2.Angle(Vector2.up, dir - mainCenter);
-            if (dir.x < mainCenter.x)
+            float angle = Vector2.Angle(Vector2.up, mousePos - mainCenter);
+            if (mousePos.x < mainCenter.x)
             {
                 angle = 360 - angle;
             }
@@ -27,23 +27,23 @@ public class wheelRotation : MonoBehaviour
             if (Input.GetMouseButtonDown(0))
             {
                 myValue = 0;
-                click = angle;
+                prevAngle = angle;
             }
 
-            float val = angle - click;
+            float delta = angle - prevAngle;
 			// Wrapping keeps a jump across 0/360 small. For example, going from 350 to 10 gives
 			// 20, not -340.
-			if( val > 180 ) val -= 360;
-			if( val < -180 ) val += 360;
+			if( delta > 180 ) delta -= 360;
+			if( delta < -180 ) delta += 360;
 
-            myValue += val * factor;
+            myValue += delta * factor;
 
-            click = angle;
+            prevAngle = angle;
             // Clamped to the range -450..4560 degrees after scaling.
             myValue = Mathf.Clamp (myValue, -450, 4560);
 		}
     }
 
-    float click = 0.0f;
+    float prevAngle = 0.0f;
 
 }
