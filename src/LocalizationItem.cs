@@ -105,7 +105,7 @@ public class LocalizationItem : MonoBehaviour
 
         if (usesDefaultSettings)
         {
-            // Without a bracket, the content starts two characters after the name.
+            // Without a bracket, the content starts right after the name.
             contentString = LTextSourceFile.text.Substring(beginIndex + searchString.Length + 1, endIndex - (beginIndex + searchString.Length + 1));
         }
         else

@@ -95,7 +95,7 @@ public class WordPickupLine : MonoBehaviour
 				else if (maskPos.x <= aimPos.x)
 				{
 					// At the corner, progress restarts for the second leg. The exact-equality
-					// check is true only when the first leg ended right at wordPos.
+					// check is true only on that first frame, while the mask still sits at wordPos.x.
 					if (maskPos.x == wordPos.x) 
                     {
                         animationProgress = Time.deltaTime * animationSpeed;
